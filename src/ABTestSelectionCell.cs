@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Evrario.AB.AppManagement;
+using Evrario.AB.Experiment;
+
+public class ABTestSelectionCell : MonoBehaviour
+{
+    [SerializeField] private GameObject m_prefabOption;
+    [SerializeField] private Text m_testName;
+    [SerializeField] private Transform m_optionItemRoot;
+}

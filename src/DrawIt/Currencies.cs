@@ -1,0 +1,8 @@
+namespace DrawIt
+{
+	public class Currencies
+	{
+		public const string CURRENCY_KEYS = "key";
+		public const string CURRENCY_SKIPS = "skip";
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "Data", menuName = "Canvas/RequestList", order = 1)]
+public class RequestList : ScriptableObject
+{
+    public string[] words;
+}
