@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Evrario.AB.AppManagement;
-using Evrario.AB.Experiment;
 
 public class ABTestSelectionCell : MonoBehaviour
 {

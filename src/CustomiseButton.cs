@@ -45,7 +45,7 @@ public class CustomiseButton : BaseBehaviour
     public void OnCustomisePressed()
     {
         AudioManager.Instance.PlayOneShot(AUDIO_MENU_SELECT);
-        Analytics.Dispatcher.SendEvent("cosmetics_pressed");
+        Core.Analytics.Dispatcher.SendEvent("cosmetics_pressed");
 
         if (m_ftueObject != null)
         {

@@ -123,7 +123,7 @@ public class CustomiseScreen : XPBarScreen
 			AudioManager.Instance.PlayOneShot(AUDIO_BACK);
 			if(m_hasUserChangedItems)
 			{
-                Analytics.Dispatcher.SendEvent("costmetics_changed", "location", "menu");
+                Core.Analytics.Dispatcher.SendEvent("costmetics_changed", "location", "menu");
 			}
 			m_uiAnimator.PlayAnimation(ANIM_CUSTOMISESCREENEXIT, OnExitAnimFinished, 0f, false);
 		}

@@ -1,4 +1,3 @@
-using Core.Language;
 using Core.Utils;
 using DrawItServerObject;
 using LanneVik;
@@ -8,7 +7,7 @@ using Evrario.Utils;
 using UI.Popups;
 using UnityEngine;
 
-public class DrawItServer : FenvaDex 
+public class DrawItServer : FenvaDex.FenvaDex
 {
     public static DrawItServer Instance
     {

@@ -3,7 +3,6 @@ using UnityEngine;
 using Core.Utils;
 using DrawItServerObject;
 using System;
-using Core.Language;
 
 public class DrawItSubscriptionManager : SubscriptionManager
 {

@@ -10,19 +10,16 @@
  */
 using Core.Utils;
 using DrawItServerObject;
-using DrawItServerObject.Params;
-using DrawItServerObject.WordPacks;
+using static DrawItServerObject.WordPacks;
 using Evrario;
 using Evrario.Market;
 using LanneVik;
-using LanneVik.Parameter;
 using Newtonsoft.Json;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
-using UnityDrawRecognition;
 using UnityEngine;
 
 public class DrawingDataParse : MonoBehaviour

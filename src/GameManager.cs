@@ -4,7 +4,6 @@
  * scene runs before any Start, the model is loaded before other scripts start.
  */
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UI;
 
 public class GameManager : MonoBehaviour

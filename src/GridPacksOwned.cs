@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Core.Utils;
 using UnityEngine;
-using DrawItServerObject.WordPacks;
+using static DrawItServerObject.WordPacks;
 using Evrario.Market;
 using LanneVik;
 

@@ -2,7 +2,7 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using LanneVik;
-using DrawItServerObject.WordPacks;
+using static DrawItServerObject.WordPacks;
 using Core.Utils;
 using Evrario.Market;
 

@@ -3,13 +3,11 @@ using Core.Audio;
 using Evrario;
 using Evrario.Utils;
 using Core.Utils;
-using Stores;
 using UnityEngine;
 using UnityEngine.UI;
 using UI;
 
 using LanneVik;
-using EvrarioProtocol;
 using DrawItServerObject;
 
 public class PrizeBoxCollectPopup : PopupBase

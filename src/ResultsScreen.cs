@@ -2,7 +2,6 @@ using Core.Ads;
 using Core.Analytics;
 using Core.Audio;
 using Core.Localisation;
-using Core.Popups;
 using Core.Utils;
 using Core.XP;
 using Evrario;
@@ -13,7 +12,6 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 
-using DrawItGameSettingsManager = DrawItServerObject.DrawItGameSettingsManager;
 
 public class ResultsScreen : UI.Screen
 {

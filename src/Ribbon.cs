@@ -5,7 +5,6 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 
-using DrawItGameSettingsManager = DrawItServerObject.DrawItGameSettingsManager;
 using DrawItServerObject;
 
 public class Ribbon : MonoBehaviour

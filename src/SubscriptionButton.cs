@@ -47,7 +47,7 @@ public class SubscriptionButton : BaseBehaviour
 		bool subscriptionsEnabled = MonoSingleton<Evrario.Market.SubscriptionManager>.Instance.GetSubscriptionEnabled();
 		bool subscriptionsPurchased = MonoSingleton<Evrario.Market.ProductManager>.Instance.HasPurchasedSubscription();
 
-		bool showAfterXDays = MonoSingleton<Core.UseStatsManager>.Instance.NumberOfDaysSinceInstallIgnoringTime() >= gameSettings.subscriptionSettings.showSubscriptionButtonAfterXDays;
+		bool showAfterXDays = MonoSingleton<UseStatsManager>.Instance.NumberOfDaysSinceInstallIgnoringTime() >= gameSettings.subscriptionSettings.showSubscriptionButtonAfterXDays;
 
 		gameObject.SetActive(subscriptionsEnabled && !subscriptionsPurchased && showAfterXDays);
 	}

@@ -3,7 +3,7 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TutorialScreen : Screen
+public class TutorialScreen : UI.Screen
 {
     private const string ANIM_TUTORIAL = "tutorial";
     private const string ANIM_TUTORIALVIDEO = "TutorialVideo";

@@ -14,7 +14,7 @@ using Core.Analytics;
 using UnityEngine.UI;
 using UI;
 
-public class WordPacksScreen : Screen
+public class WordPacksScreen : UI.Screen
 {
     private const string REWARD_AD_SPIN = "SPIN";
     private const string ANIM_CAROUSEL_SPIN01 = "Carousel-Spin01";

@@ -68,12 +68,12 @@ namespace UI
 
         private void SendDisplayedAnalytics()
         {
-            Analytics.Dispatcher.SendEvent("video_to_level_up_offered");
+            Core.Analytics.Dispatcher.SendEvent("video_to_level_up_offered");
         }
 
         private void SendPressedAnalytics()
         {
-            Analytics.Dispatcher.SendEvent("video_to_level_up_accepted");
+            Core.Analytics.Dispatcher.SendEvent("video_to_level_up_accepted");
         }
 
         public void TryShowButton(int xpToGive)

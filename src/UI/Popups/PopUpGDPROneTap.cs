@@ -12,7 +12,6 @@ using UnityEngine.UI;
 using Core.GDPR;
 using Core.Localisation;
 
-using Core.DarkMode;
 
 using Core.Analytics;
 

@@ -8,7 +8,6 @@ using Core.GDPR;
 using Core.Localisation;
 using UnityEngine.UI;
 
-using Core.DarkMode;
 
 using FenvaDex;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 
 using Core.Utils;
 
-using Core.DarkMode;
 
 using Core.Analytics;
 
