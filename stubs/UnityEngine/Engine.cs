@@ -134,11 +134,16 @@ namespace UnityEngine
         /// <summary>The host pausing or resuming the application.</summary>
         public static void Pause(bool paused)
         {
+            Broadcast("OnApplicationPause", new object[] { paused });
+        }
+
+        internal static void Broadcast(string message, object[] args)
+        {
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
             {
                 if (!mb.m_destroyed && mb.gameObject.activeInHierarchy)
                 {
-                    CallMessage(mb, "OnApplicationPause", new object[] { paused }, true);
+                    CallMessage(mb, message, args, true);
                 }
             }
         }

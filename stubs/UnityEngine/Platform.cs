@@ -66,6 +66,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
+            Engine.Broadcast("OnApplicationQuit", null);
             PlayerPrefs.Save();
         }
     }

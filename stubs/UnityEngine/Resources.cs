@@ -204,6 +204,45 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A bundle's bytes are a JSON object listing its assets' names; each loads as a placeholder prefab.</summary>
+    public class AssetBundle : Object
+    {
+        private string[] m_assets;
+
+        public static AssetBundle LoadFromMemory(byte[] binary)
+        {
+            try
+            {
+                JToken assets = JObject.Parse(System.Text.Encoding.UTF8.GetString(binary))["assets"];
+                return assets == null ? null : new AssetBundle { m_assets = assets.ToObject<string[]>() };
+            }
+            catch (Newtonsoft.Json.JsonException)
+            {
+                return null;
+            }
+        }
+
+        public static AssetBundle LoadFromFile(string path)
+        {
+            return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null;
+        }
+
+        public Object LoadAsset(string name)
+        {
+            return Array.IndexOf(m_assets, name) < 0 ? null : Engine.CreatePrefabAsset("AssetBundles/" + name);
+        }
+
+        public T LoadAsset<T>(string name) where T : Object
+        {
+            return LoadAsset(name) as T;
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            m_destroyed = true;
+        }
+    }
+
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
