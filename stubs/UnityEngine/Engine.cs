@@ -29,6 +29,7 @@ namespace UnityEngine
         internal static readonly List<AsyncOperation> s_pendingOperations = new List<AsyncOperation>();
         internal static readonly ConcurrentQueue<string[]> s_messages = new ConcurrentQueue<string[]>();
         private static readonly Dictionary<string, Type[]> s_prefabs = new Dictionary<string, Type[]>();
+        private static readonly HashSet<string> s_inactive = new HashSet<string>();
         private static readonly Dictionary<string, MethodInfo> s_methodCache = new Dictionary<string, MethodInfo>();
         private static bool s_inFrame;
 
@@ -42,6 +43,12 @@ namespace UnityEngine
         {
             s_prefabs[path] = componentTypes;
             Resources.s_cache.Remove(path + "|" + typeof(GameObject).FullName);
+        }
+
+        /// <summary>Makes the child holding that registered component start inactive, as in the prefab.</summary>
+        public static void RegisterInactive(string path, Type componentType)
+        {
+            s_inactive.Add(path + "|" + componentType.FullName);
         }
 
         /// <summary>A placeholder object in the scene: missing components are added when asked for.</summary>
@@ -165,6 +172,7 @@ namespace UnityEngine
             {
             }
             s_prefabs.Clear();
+            s_inactive.Clear();
             Resources.s_cache.Clear();
             Time.Reset();
             Input.Reset();
@@ -526,6 +534,7 @@ namespace UnityEngine
                 foreach (Type type in types)
                 {
                     GameObject child = NewChild(asset, type.Name);
+                    child.m_activeSelf = !s_inactive.Contains(path + "|" + type.FullName);
                     asset.m_registered.Add(Attach(child, type));
                 }
                 foreach (Component c in asset.m_registered)
