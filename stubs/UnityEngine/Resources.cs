@@ -86,7 +86,8 @@ namespace UnityEngine
                 Array.Sort(files, StringComparer.Ordinal);
                 foreach (string file in files)
                 {
-                    Object asset = LoadFile(file, type);
+                    // Only assets that name their script: a plain JSON file (a text table) is no asset of every type.
+                    Object asset = ScriptType(file) == null ? null : LoadFile(file, type);
                     if (asset != null)
                     {
                         list.Add(asset);

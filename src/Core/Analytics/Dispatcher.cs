@@ -1,0 +1,52 @@
+using UnityEngine;
+
+namespace Core.Analytics
+{
+    public static class Dispatcher
+    {
+        public class Param
+        {
+            public readonly string name;
+            public readonly object value;
+
+            internal Param(string name, object value)
+            {
+                this.name = name;
+                this.value = value;
+            }
+
+            public Param(string name, int value) : this(name, (object)value)
+            {
+            }
+
+            public Param(string name, float value) : this(name, (object)value)
+            {
+            }
+
+            public override string ToString()
+            {
+                return name + "=" + value;
+            }
+        }
+
+        public static void SendEvent(string eventName)
+        {
+            SendEvent(eventName, new Param[0]);
+        }
+
+        public static void SendEvent(string eventName, string paramName, int value)
+        {
+            SendEvent(eventName, new[] { new Param(paramName, value) });
+        }
+
+        public static void SendEvent(string eventName, string paramName, string value)
+        {
+            SendEvent(eventName, new[] { new Param(paramName, (object)value) });
+        }
+
+        public static void SendEvent(string eventName, Param[] parameters)
+        {
+            Debug.Log("[Analytics] " + eventName + " " + string.Join(", ", (object[])parameters));
+        }
+    }
+}

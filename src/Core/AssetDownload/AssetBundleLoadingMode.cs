@@ -1,0 +1,7 @@
+namespace Core.AssetDownload
+{
+    public enum AssetBundleLoadingMode
+    {
+        SEPARATE
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Core.AssetDownload
+{
+    public class DownloadedAsset : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Core.Audio
+{
+    public enum AudioCategory
+    {
+        Ui
+    }
+}

@@ -1,0 +1,8 @@
+namespace Core.Audio
+{
+    public enum SoundBuses
+    {
+        MUSIC = 1,
+        SFX = 2
+    }
+}

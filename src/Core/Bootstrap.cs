@@ -1,0 +1,79 @@
+using Core.GDPR;
+using Core.Utils;
+using Evrario;
+using Evrario.Market;
+using Evrario.Utils;
+using UI.Popups;
+using UnityEngine;
+
+namespace Core
+{
+    // Starts the services in order and, once the game settings are in, shows the first screen.
+    public class Bootstrap : MonoSingleton<Bootstrap>
+    {
+        [SerializeField] private GDPRData m_gdprData;
+
+        public GDPRData GetGDPRData()
+        {
+            if (m_gdprData == null)
+            {
+                m_gdprData = Resources.Load<GDPRData>("GDPRData");
+            }
+            return m_gdprData;
+        }
+
+        protected override void Init()
+        {
+            EvrarioEvents.GameSettingsUpdated += HandleGameSettingsUpdated;
+        }
+
+        // The boot scene is complete by now, so each singleton found is the scene's one.
+        protected override void Start()
+        {
+            base.Start();
+            _ = SaveDataManager.Instance;
+            _ = UseStatsManager.Instance;
+            _ = MonoSingleton<Server>.Instance;
+            _ = MonoSingleton<GameSettingsManager>.Instance;
+            _ = MonoSingleton<BankManager>.Instance;
+            _ = MonoSingleton<InventoryItemManager>.Instance;
+            _ = MonoSingleton<InventoryItemThemeManager>.Instance;
+            _ = MonoSingleton<MutationHistoryManager>.Instance;
+            _ = MonoSingleton<SubscriptionManager>.Instance;
+            _ = MonoSingleton<SpecialOfferManager>.Instance;
+            MonoSingleton<ProductManager>.Instance.SetProducts(new DrawItProducts());
+            _ = WordsManager.Instance;
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            EvrarioEvents.GameSettingsUpdated -= HandleGameSettingsUpdated;
+        }
+
+        private void HandleGameSettingsUpdated()
+        {
+            EvrarioEvents.GameSettingsUpdated -= HandleGameSettingsUpdated;
+            if (MonoSingleton<GDPRManager>.Instance.HasGivenConsent())
+            {
+                ShowFirstScreen(0);
+            }
+            else
+            {
+                PopupBase.ShowPopup<PopUpGDPROneTap>(PopUpGDPROneTap.PREFAB_NAME, ShowFirstScreen).Configure();
+            }
+        }
+
+        private void ShowFirstScreen(int result)
+        {
+            if (SaveDataManager.GetBool("COMPLETED_FTUE", false))
+            {
+                DrawItScreenManager.ReplaceAllScreens(DrawItScreenManager.Screen.START_SCREEN);
+                return;
+            }
+            FTUEAB.FTUEGroup group = ClientAB.Instance.GetCurrentGroup() as FTUEAB.FTUEGroup;
+            DrawItScreenManager.ReplaceAllScreens(group != null && group.scheme == FTUEAB.FTUEGroupType.VIDEO
+                ? DrawItScreenManager.Screen.TUTORIAL_SCREEN : DrawItScreenManager.Screen.INTERACTIVE_TUTORIAL_SCREEN);
+        }
+    }
+}

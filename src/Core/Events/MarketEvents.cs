@@ -1,0 +1,17 @@
+using System;
+
+namespace Core.Events
+{
+    public static class MarketEvents
+    {
+        public static event Action ProductsFetched;
+
+        public static void SendProductsFetched()
+        {
+            if (ProductsFetched != null)
+            {
+                ProductsFetched();
+            }
+        }
+    }
+}

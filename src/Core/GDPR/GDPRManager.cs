@@ -1,0 +1,51 @@
+using Core.Utils;
+using Evrario;
+using LanneVik;
+using UI.Popups;
+
+namespace Core.GDPR
+{
+    public class GDPRManager : MonoSingleton<GDPRManager>
+    {
+        private const string REMINDER_POPUP = "popup";
+        private const string REMINDER_WIDGET = "widget";
+
+        private bool m_reminderShown;
+
+        // This game's consent flow is the one-tap popup.
+        public bool IsGDPROneTap()
+        {
+            return true;
+        }
+
+        public bool HasGivenConsent()
+        {
+            return SaveDataManager.GetBool("agreed_", MonoSingleton<Bootstrap>.Instance.GetGDPRData().version);
+        }
+
+        // Reminds a player without consent once a session, or again when forced.
+        public void TryShowGDPRReminder(bool force)
+        {
+            if (HasGivenConsent() || (m_reminderShown && !force))
+            {
+                return;
+            }
+            GameSettings.GDPRSettings settings = MonoSingleton<GameSettingsManager>.Instance.GetGameSettings().gdpr;
+            bool autoClose = settings.reminderAutoCloseSeconds > 0f;
+            if (settings.reminderType == REMINDER_POPUP)
+            {
+                PopupBase.ShowPopup<PopUpGDPRReminder>(PopUpGDPRReminder.PREFAB_NAME).Config(autoClose, settings.reminderAutoCloseSeconds);
+                m_reminderShown = true;
+            }
+            else if (settings.reminderType == REMINDER_WIDGET)
+            {
+                GDPRReminderWidget widget = GDPRReminderWidget.Show();
+                if (widget != null)
+                {
+                    widget.Config(autoClose, settings.reminderAutoCloseSeconds);
+                    m_reminderShown = true;
+                }
+            }
+        }
+    }
+}

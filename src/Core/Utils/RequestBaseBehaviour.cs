@@ -1,0 +1,6 @@
+namespace Core.Utils
+{
+    public class RequestBaseBehaviour : BaseBehaviour
+    {
+    }
+}

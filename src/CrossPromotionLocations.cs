@@ -1,0 +1,6 @@
+public enum CrossPromotionLocations
+{
+    AMBIENT,
+    FEATURED,
+    INTERSTITIAL
+}

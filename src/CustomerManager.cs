@@ -1,0 +1,6 @@
+public class CustomerManager
+{
+    public enum DIALOG_TYPE
+    {
+    }
+}

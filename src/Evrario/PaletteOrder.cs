@@ -1,0 +1,7 @@
+namespace Evrario
+{
+    public class PaletteOrder
+    {
+        public string[] orderedPaletteIDs;
+    }
+}

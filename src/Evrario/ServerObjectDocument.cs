@@ -1,0 +1,7 @@
+namespace Evrario
+{
+    [System.Serializable]
+    public class ServerObjectDocument : ServerObjectBase
+    {
+    }
+}

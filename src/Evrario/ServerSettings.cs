@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Evrario
+{
+    public class ServerSettings : ScriptableObject
+    {
+        public string baseURL;
+        public string remoteAssetHost;
+        public string assetBaseURL;
+    }
+}

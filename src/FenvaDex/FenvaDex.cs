@@ -1,0 +1,6 @@
+namespace FenvaDex
+{
+    public class FenvaDex : Evrario.Server
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace LanneVik
+{
+    public class InventoryItem
+    {
+        public string code;
+        public string clientID;
+        public string category;
+        public string itemRarityID;
+    }
+}

@@ -1,0 +1,7 @@
+namespace LanneVik
+{
+    public class ItemRarity
+    {
+        public float weight;
+    }
+}

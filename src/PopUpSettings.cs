@@ -1,0 +1,9 @@
+using Core.Utils;
+
+public class PopUpSettings : PopupBase
+{
+    public void OnClosePressed()
+    {
+        Close();
+    }
+}

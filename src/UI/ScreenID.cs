@@ -1,0 +1,7 @@
+namespace UI
+{
+    public enum ScreenID
+    {
+        NONE
+    }
+}
