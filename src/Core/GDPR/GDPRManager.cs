@@ -5,6 +5,21 @@ using UI.Popups;
 
 namespace Core.GDPR
 {
+    public class BucketGDPR : BucketBase
+    {
+        public override string GetBucketKey()
+        {
+            return "BUCKET_GDPR";
+        }
+
+        public override void AddKeys(System.Collections.Generic.Dictionary<string, BucketBase> keyBucketDict)
+        {
+            base.AddKeys(keyBucketDict);
+            keyBucketDict.Add("agreed_", this);
+            keyBucketDict.Add("time_agreed_", this);
+        }
+    }
+
     public class GDPRManager : MonoSingleton<GDPRManager>
     {
         private const string REMINDER_POPUP = "popup";

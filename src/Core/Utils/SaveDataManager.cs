@@ -16,6 +16,7 @@ namespace Core.Utils
         {
             AddBucket(new BucketBase(), true);
             AddBucket(new BucketXP(), false);
+            AddBucket(new Core.GDPR.BucketGDPR(), false);
         }
 
         // The default bucket takes every key that no bucket registered.

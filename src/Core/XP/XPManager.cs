@@ -21,6 +21,7 @@ namespace Core.XP
             base.AddKeys(keyBucketDict);
             keyBucketDict.Add(XP_TOTAL, this);
             keyBucketDict.Add(XP_LEVEL, this);
+            keyBucketDict.Add("has_seen_ftue", this);
         }
     }
 

@@ -16,6 +16,8 @@ namespace Evrario.Utils
         {
             base.CreateBuckets();
             AddBucket(new BucketMarket(), false);
+            AddBucket(new BucketSubscriptions(), false);
+            AddBucket(new BucketPostcards(), false);
         }
 
         private class BucketMarket : BucketBase
@@ -28,7 +30,8 @@ namespace Evrario.Utils
             public override void AddKeys(Dictionary<string, BucketBase> keyBucketDict)
             {
                 base.AddKeys(keyBucketDict);
-                foreach (string key in new[] { PLAYER_ID, FTUE_GROUP, BANK, INVENTORY, EQUIPPED, STARTER_GIVEN })
+                foreach (string key in new[] { PLAYER_ID, FTUE_GROUP, BANK, INVENTORY, EQUIPPED, STARTER_GIVEN, "VIDEO_REWARD_KEY_", "COLOR_BLIND_ON",
+                    "last_offer_time", "repeat_shown_count", "repeat_cooldown_last_shown_time", "repeat_cooldown_boots_at_last_shown", "repeat_cooldown_sessions_at_last_shown" })
                 {
                     keyBucketDict.Add(key, this);
                 }
