@@ -42,7 +42,7 @@ public class GdprTests : GameTest
         Assert.Contains(records, r => r.Contains("\"consentID\":\"privacy_1\",\"status\":\"consented\""));
         Run(0.2f);
         Assert.Null(Active<PopUpGDPROneTap>());
-        Assert.NotNull(Active<InteractiveTutorialScreen>());
+        Assert.NotNull(Active<TutorialScreen>());
     }
 
     [Fact]
@@ -62,7 +62,7 @@ public class GdprTests : GameTest
         Assert.Contains(Records(2), r => r.Contains("\"consentID\":\"1\",\"status\":\"refused\""));
         Run(0.2f);
         Assert.Null(Active<PopUpGDPROneTap>());
-        Assert.NotNull(Active<InteractiveTutorialScreen>());
+        Assert.NotNull(Active<TutorialScreen>());
     }
 
     [Fact]
