@@ -73,7 +73,6 @@ public class ServicesTests : GameTest
     [InlineData(true)]
     public void HomeShowsPromotionsWhereAllowedThenGdprReminder(bool offline)
     {
-        typeof(CrossPromotionInterstitialPopup).GetField("s_tried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Boot();
         SaveDataManager.SetBool("COMPLETED_FTUE", true);
         PopUpGDPROneTap consent = Active<PopUpGDPROneTap>();
