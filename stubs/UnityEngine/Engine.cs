@@ -633,7 +633,7 @@ namespace UnityEngine
         {
             if (!typeof(Object).IsAssignableFrom(element))
             {
-                return null;
+                return element.IsValueType ? new List<object> { Activator.CreateInstance(element) } : null;
             }
             List<object> items = new List<object>();
             if (typeof(Component).IsAssignableFrom(element) && !typeof(Transform).IsAssignableFrom(element) && registry != null)

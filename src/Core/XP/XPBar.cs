@@ -85,6 +85,11 @@ namespace Core.XP
             float step = Mathf.Min(m_xpToFill, m_barMax * Time.deltaTime / m_secondsPerBar);
             m_floatTempBarValue += step;
             m_xpToFill -= step;
+            if (m_xpToFill <= 0f)
+            {
+                // whole XP given: end on a whole value, not a rounding error short of a level
+                m_floatTempBarValue = Mathf.RoundToInt(m_floatTempBarValue);
+            }
             SetText(m_floatTempBarValue);
             bool full = m_floatTempBarValue >= m_barMax;
             if (full && XPManager.Instance.GetLevel() > m_level)

@@ -10,7 +10,7 @@ using UnityEngine.Purchasing;
 
 namespace Evrario.Market
 {
-    // Fetches the market (items, rarities, shop products, a new player's starting balances and items) and
+    // Fetches the market (items, rarities, shop products, a new player's starting balances, items and name) and
     // sells through the store, which answers every purchase unpaid.
     public class ProductManager : MonoSingleton<ProductManager>
     {
@@ -48,6 +48,7 @@ namespace Evrario.Market
             if (!SaveDataManager.GetBool(EvrarioSaveDataManager.STARTER_GIVEN, false))
             {
                 SaveDataManager.SetBool(EvrarioSaveDataManager.STARTER_GIVEN, true);
+                SaveDataManager.SetString("PLAYER_NAME", Core.Localisation.TextManager.Get("HomeScreen.DefaultName"));
                 Starter starter = handler.GetHelperObject<Starter>();
                 foreach (KeyValuePair<string, int> balance in starter.startingBalances)
                 {
