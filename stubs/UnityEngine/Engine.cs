@@ -603,8 +603,7 @@ namespace UnityEngine
                 {
                     return null;
                 }
-                // A scene never leaves a serialized array of plain values null: a null one gets one blank element.
-                List<object> items = value == null && element.IsValueType ? new List<object> { Activator.CreateInstance(element) } : FillList(owner, element, f.Name, registry);
+                List<object> items = FillList(owner, element, f.Name, registry);
                 if (items == null)
                 {
                     return null;

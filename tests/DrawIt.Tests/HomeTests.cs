@@ -10,8 +10,6 @@ public class HomeTests : GameTest
     [Fact]
     public void HomeShowsPacksAvatarGatchaCurrenciesAndXPAfterBootPopups()
     {
-        // The boot interstitial is tried once a session.
-        typeof(CrossPromotionInterstitialPopup).GetField("s_tried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         BootToHome();
         HomeScreen home = Active<HomeScreen>();
         Assert.Equal("2 of 5 packs", home.m_wordsAvailable.text);
