@@ -69,6 +69,7 @@ namespace Core
             if (SaveDataManager.GetBool("COMPLETED_FTUE", false))
             {
                 DrawItScreenManager.ReplaceAllScreens(DrawItScreenManager.Screen.START_SCREEN);
+                MonoSingleton<SubscriptionManager>.Instance.TryShowBootFullScreenPopUp();
                 return;
             }
             FTUEAB.FTUEGroup group = ClientAB.Instance.GetCurrentGroup() as FTUEAB.FTUEGroup;

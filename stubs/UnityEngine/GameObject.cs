@@ -130,10 +130,16 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
+            return GetComponentInChildren(type, includeInactive, false);
+        }
+
+        // A component asking for a part in its children gets it on a child of its own, as a prefab holds it.
+        internal Component GetComponentInChildren(Type type, bool includeInactive, bool onChild)
+        {
             Component found = FindInTree(type, includeInactive, true);
             if (found == null && Engine.CanAddTo(this, type))
             {
-                found = AddComponent(type);
+                found = onChild ? Engine.Placeholder(type.Name, transform).AddComponent(type) : AddComponent(type);
             }
             return found;
         }
@@ -269,7 +275,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)m_gameObject.GetComponentInChildren(typeof(T), includeInactive, true); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
         public void SendMessage(string methodName, object value = null) { m_gameObject.SendMessage(methodName, value); }

@@ -160,6 +160,14 @@ namespace UnityEngine
                 {
                     asset = ScriptableObject.CreateInstance(actual);
                     JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
+                    // The art is missing: each sprite or texture the asset holds is a blank one named after its place.
+                    foreach (System.Reflection.FieldInfo f in actual.GetFields())
+                    {
+                        if ((f.FieldType == typeof(Sprite) || f.FieldType == typeof(Texture2D)) && f.GetValue(asset) == null)
+                        {
+                            f.SetValue(asset, Blank(f.FieldType, name + "." + f.Name));
+                        }
+                    }
                 }
             }
             else if (type == typeof(TextAsset) || type == typeof(Object))

@@ -15,6 +15,15 @@ namespace Evrario.Market
             return GetSubscriptionEnabled() && SubscriptionBootFullScreenPopUpEnabledClientSwitch();
         }
 
+        // Shown at boot, when the client switches it on, to a player without the subscription.
+        public void TryShowBootFullScreenPopUp()
+        {
+            if (GetSubscriptionBootFullScreenPopUpEnabled() && !ProductManager.Instance.HasPurchasedSubscription())
+            {
+                PopupBase.ShowPopup<PopUpSubscriptionFullScreen>(PopUpSubscriptionFullScreen.PREFAB_NAME);
+            }
+        }
+
         protected virtual bool SubscriptionEnabledClientSwitch()
         {
             return false;
