@@ -44,6 +44,7 @@ public abstract class GameTest : IDisposable
         typeof(HomeScreen).GetField("s_started", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         typeof(GDPRReminderWidget).GetField("s_isShowing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         typeof(CrossPromotionInterstitialPopup).GetField("s_tried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        typeof(PopUpSubscription).GetField("s_shownThisSession", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
     }
 
     /// <summary>Starts the server stand-in (unless offline) and the boot scene, and runs until the settings are in.</summary>

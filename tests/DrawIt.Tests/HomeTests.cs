@@ -1,4 +1,3 @@
-using System.Reflection;
 using Core.Utils;
 using Core.XP;
 using UnityEngine;

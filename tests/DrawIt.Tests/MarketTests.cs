@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Core.Utils;
 using Evrario;
 using Evrario.Market;
@@ -11,11 +10,6 @@ using Xunit;
 
 public class MarketTests : GameTest
 {
-    public MarketTests()
-    {
-        typeof(PopUpSubscription).GetField("s_shownThisSession", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-    }
-
     private static int Coins()
     {
         return BankManager.Instance.GetCurrencyBalance("coin");

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Core.Utils;
 using DrawItServerObject;
 using Evrario;
