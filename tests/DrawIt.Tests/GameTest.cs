@@ -101,6 +101,17 @@ public abstract class GameTest : IDisposable
         return true;
     }
 
+    protected static int Coins()
+    {
+        return Evrario.Market.BankManager.Instance.GetCurrencyBalance("coin");
+    }
+
+    protected static bool Owns(string code)
+    {
+        Evrario.Market.InventoryItemManager items = Evrario.Market.InventoryItemManager.Instance;
+        return items.GetPlayerOwnsInventoryItem(items.GetInventoryItem(code));
+    }
+
     /// <summary>The first active component of the type in the scene, or null.</summary>
     protected static T Active<T>() where T : Component
     {

@@ -8,16 +8,6 @@ using Xunit;
 
 public class GatchaTests : GameTest
 {
-    private static int Coins()
-    {
-        return BankManager.Instance.GetCurrencyBalance("coin");
-    }
-
-    private static bool Owns(string code)
-    {
-        return InventoryItemManager.Instance.GetPlayerOwnsInventoryItem(InventoryItemManager.Instance.GetInventoryItem(code));
-    }
-
     [Fact]
     public void SpinTakesCostAndAwardsPackSecondSpinByVideoAndWonPacksLeadNextRound()
     {

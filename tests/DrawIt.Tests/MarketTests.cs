@@ -10,16 +10,6 @@ using Xunit;
 
 public class MarketTests : GameTest
 {
-    private static int Coins()
-    {
-        return BankManager.Instance.GetCurrencyBalance("coin");
-    }
-
-    private static bool Owns(string code)
-    {
-        return InventoryItemManager.Instance.GetPlayerOwnsInventoryItem(InventoryItemManager.Instance.GetInventoryItem(code));
-    }
-
     [Fact]
     public void BankAndInventoryChangesAreSavedAndAnnouncedAndStartingBalancesGivenOnce()
     {
