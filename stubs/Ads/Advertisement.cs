@@ -33,15 +33,6 @@ namespace AdNetwork
             s_player.StartCoroutine(s_player.Play());
         }
 
-        // The player closing the ad before its end.
-        public static void Skip()
-        {
-            if (isShowing)
-            {
-                s_player.Close(ShowResult.Skipped);
-            }
-        }
-
         public static void ShowBanner(bool shown)
         {
             if (bannerShown != shown)
@@ -54,16 +45,10 @@ namespace AdNetwork
         private IEnumerator Play()
         {
             yield return new WaitForSecondsRealtime(1f);
-            Close(ShowResult.Finished);
-        }
-
-        private void Close(ShowResult result)
-        {
-            StopAllCoroutines();
             Action<ShowResult> callback = m_callback;
             m_callback = null;
-            Debug.Log("[Ads] ad closed: " + result);
-            callback(result);
+            Debug.Log("[Ads] ad closed: " + ShowResult.Finished);
+            callback(ShowResult.Finished);
         }
     }
 }

@@ -170,11 +170,8 @@ namespace Player
         // The active component of the type in the scene, else the type's Instance.
         private static object Instance(Type type, string qualifier)
         {
-            List<Component> found = new List<Component>();
-            foreach (GameObject root in Engine.Roots)
-            {
-                Collect(root.transform, type, found);
-            }
+            List<Component> found = Engine.Roots.Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<Component>())
+                .Where(type.IsInstanceOfType).ToList();
             if (qualifier != null)
             {
                 return int.TryParse(qualifier, out int index) ? found[index] : found.First(c => c.gameObject.name == qualifier);
@@ -192,18 +189,6 @@ namespace Player
                 }
             }
             throw new ArgumentException("no active " + type.Name);
-        }
-
-        private static void Collect(Transform t, Type type, List<Component> found)
-        {
-            if (t.gameObject.activeSelf)
-            {
-                found.AddRange(t.GetComponents<Component>().Where(type.IsInstanceOfType));
-                foreach (Transform child in t)
-                {
-                    Collect(child, type, found);
-                }
-            }
         }
 
         private static object Call(string path, string rest)

@@ -71,35 +71,39 @@ namespace com.kwaleeplugins.tensorflow
             List<Vector2> all = strokes.SelectMany(s => s).ToList();
             Vector2 min = new Vector2(all.Min(p => p.x), all.Min(p => p.y));
             float size = Math.Max(Math.Max(all.Max(p => p.x) - min.x, all.Max(p => p.y) - min.y), 1e-6f);
-            float total = Math.Max(strokes.Sum(s => Length(s, s.Count - 1)), 1e-6f);
+            List<float[]> lengths = strokes.Select(Lengths).ToList();
+            float total = Math.Max(lengths.Sum(l => l[l.Length - 1]), 1e-6f);
             List<Vector2> points = new List<Vector2>();
-            foreach (List<Vector2> stroke in strokes)
+            for (int s = 0; s < strokes.Count; s++)
             {
-                float length = Length(stroke, stroke.Count - 1);
+                List<Vector2> stroke = strokes[s];
+                float[] upTo = lengths[s];
+                float length = upTo[upTo.Length - 1];
                 int count = Math.Max(1, (int)Math.Round(SAMPLES * length / total));
                 for (int j = 0, i = 0; j <= count; j++)
                 {
                     float at = length * j / count;
-                    while (i < stroke.Count - 2 && Length(stroke, i + 1) < at)
+                    while (i < stroke.Count - 2 && upTo[i + 1] < at)
                     {
                         i++;
                     }
                     Vector2 a = stroke[i], b = stroke[Math.Min(i + 1, stroke.Count - 1)];
-                    float seg = Vector2.Distance(a, b), f = seg > 0 ? (at - Length(stroke, i)) / seg : 0;
+                    float seg = Vector2.Distance(a, b), f = seg > 0 ? (at - upTo[i]) / seg : 0;
                     points.Add((a + (b - a) * Math.Min(f, 1f) - min) / size);
                 }
             }
             return points;
         }
 
-        private static float Length(List<Vector2> stroke, int upTo)
+        // The length of a stroke up to each of its points.
+        private static float[] Lengths(List<Vector2> stroke)
         {
-            float length = 0;
-            for (int i = 0; i < upTo; i++)
+            float[] lengths = new float[stroke.Count];
+            for (int i = 1; i < stroke.Count; i++)
             {
-                length += Vector2.Distance(stroke[i], stroke[i + 1]);
+                lengths[i] = lengths[i - 1] + Vector2.Distance(stroke[i - 1], stroke[i]);
             }
-            return length;
+            return lengths;
         }
 
         // Mean distance from each point to the nearest point of the other set, both ways.

@@ -30,11 +30,8 @@ namespace UnityEngine
         internal static readonly ConcurrentQueue<string[]> s_messages = new ConcurrentQueue<string[]>();
         private static readonly Dictionary<string, Type[]> s_prefabs = new Dictionary<string, Type[]>();
         private static readonly HashSet<string> s_inactive = new HashSet<string>();
-        private static readonly Dictionary<string, MethodInfo> s_methodCache = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> s_methodCache = new Dictionary<(Type, string, int), MethodInfo>();
         private static bool s_inFrame;
-
-        /// <summary>Errors and exceptions logged since the last Reset.</summary>
-        public static readonly List<string> Errors = new List<string>();
 
         public static GameObject[] Roots { get { return s_roots.ToArray(); } }
 
@@ -42,7 +39,7 @@ namespace UnityEngine
         public static void RegisterPrefab(string path, params Type[] componentTypes)
         {
             s_prefabs[path] = componentTypes;
-            Resources.s_cache.Remove(path + "|" + typeof(GameObject).FullName);
+            Resources.ForgetPrefab(path);
         }
 
         /// <summary>Makes the child holding that registered component start inactive, as in the prefab.</summary>
@@ -69,10 +66,8 @@ namespace UnityEngine
         {
             s_inFrame = true;
             Time.s_frameCount++;
-            Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += seconds;
             Time.realtimeSinceStartup += seconds;
 
             foreach (AsyncOperation op in s_pendingOperations.ToArray())
@@ -173,12 +168,11 @@ namespace UnityEngine
             }
             s_prefabs.Clear();
             s_inactive.Clear();
-            Resources.s_cache.Clear();
+            Resources.Reset();
             Time.Reset();
             Input.Reset();
-            PlayerPrefs.s_data = null;
+            PlayerPrefs.Reset();
             Camera.s_main = null;
-            Errors.Clear();
         }
 
         #endregion
@@ -187,8 +181,7 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name, int argCount)
         {
-            string key = type.FullName + ":" + name + ":" + argCount;
-            if (s_methodCache.TryGetValue(key, out MethodInfo cached))
+            if (s_methodCache.TryGetValue((type, name, argCount), out MethodInfo cached))
             {
                 return cached;
             }
@@ -204,7 +197,7 @@ namespace UnityEngine
                     }
                 }
             }
-            s_methodCache[key] = found;
+            s_methodCache[(type, name, argCount)] = found;
             return found;
         }
 
@@ -331,7 +324,7 @@ namespace UnityEngine
                 {
                     go.transform.m_parent.m_children.Remove(go.transform);
                 }
-                s_roots.Remove(go);
+                go.SetInScene(false);
             }
             else if (obj is Component c)
             {
@@ -400,27 +393,26 @@ namespace UnityEngine
             }
             foreach (Component[] pair in pairs)
             {
-                for (Type t = pair[0].GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in SerializedFields(pair[0].GetType()))
                 {
-                    foreach (FieldInfo f in t.GetFields(ALL_INSTANCE))
-                    {
-                        if (IsSerialized(f))
-                        {
-                            f.SetValue(pair[1], Remap(f.GetValue(pair[0]), map));
-                        }
-                    }
+                    f.SetValue(pair[1], Remap(f.GetValue(pair[0]), map));
                 }
-                if (pair[0] is Behaviour b)
-                {
-                    ((Behaviour)pair[1]).enabled = b.enabled;
-                }
-                for (Type t = pair[0].GetType(); t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+                // The engine types' own state: values and assets are copied, arrays of values cloned; other references (events, lists) stay the clone's own.
+                for (Type t = pair[0].GetType(); t != typeof(Component); t = t.BaseType)
                 {
                     if (t.Assembly == typeof(Engine).Assembly && t != typeof(MonoBehaviour))
                     {
                         foreach (FieldInfo f in t.GetFields(ALL_INSTANCE))
                         {
-                            f.SetValue(pair[1], Remap(f.GetValue(pair[0]), map));
+                            object value = f.GetValue(pair[0]);
+                            if (value is Array array && array.GetType().GetElementType().IsValueType)
+                            {
+                                f.SetValue(pair[1], array.Clone());
+                            }
+                            else if (value == null || value is Object || value is string || value is ValueType)
+                            {
+                                f.SetValue(pair[1], Remap(value, map));
+                            }
                         }
                     }
                 }
@@ -432,7 +424,7 @@ namespace UnityEngine
             }
             else
             {
-                s_roots.Add(root);
+                root.SetInScene(true);
             }
             MarkPendingAwake(root);
             OnActivated(root);
@@ -444,7 +436,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name, false);
             copy.m_activeSelf = source.m_activeSelf;
             copy.m_placeholder = source.m_placeholder;
-            copy.m_prefabPath = source.m_prefabPath;
             Transform from = source.transform, to = copy.transform;
             to.localPosition = from.localPosition;
             to.localScale = from.localScale;
@@ -512,10 +503,19 @@ namespace UnityEngine
             return value;
         }
 
-        internal static bool IsSerialized(FieldInfo f)
+        // The serialized fields of a type and its bases outside the engine: public or [SerializeField], not [NonSerialized]; readonly ones only for JSON.
+        internal static IEnumerable<FieldInfo> SerializedFields(Type type, bool withReadonly = false)
         {
-            return !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
-                && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+            for (Type t = type; t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(ALL_INSTANCE))
+                {
+                    if ((withReadonly || !f.IsInitOnly) && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    {
+                        yield return f;
+                    }
+                }
+            }
         }
 
         #endregion
@@ -527,7 +527,6 @@ namespace UnityEngine
             GameObject asset = new GameObject(path.Substring(path.LastIndexOf('/') + 1), false);
             asset.m_isAsset = true;
             asset.m_placeholder = true;
-            asset.m_prefabPath = path;
             if (s_prefabs.TryGetValue(path, out Type[] types))
             {
                 asset.m_registered = new List<Component>();
@@ -575,18 +574,12 @@ namespace UnityEngine
             {
                 return;
             }
-            for (Type type = c.GetType(); type != null && type.Assembly != typeof(Engine).Assembly; type = type.BaseType)
+            foreach (FieldInfo f in SerializedFields(c.GetType()))
             {
-                foreach (FieldInfo f in type.GetFields(ALL_INSTANCE))
+                object filled = FillValue(c, f, registry);
+                if (filled != null)
                 {
-                    if (IsSerialized(f))
-                    {
-                        object filled = FillValue(c, f, registry);
-                        if (filled != null)
-                        {
-                            f.SetValue(c, filled);
-                        }
-                    }
+                    f.SetValue(c, filled);
                 }
             }
         }
@@ -724,7 +717,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutinesInTree(GameObject go)
+        internal static void StopInactiveCoroutines()
         {
             foreach (Coroutine c in s_coroutines)
             {
@@ -876,17 +869,14 @@ namespace UnityEngine
         internal static int s_frameCount;
 
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get { return s_frameCount; } }
 
         internal static void Reset()
         {
             s_frameCount = 0;
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f;
+            deltaTime = time = realtimeSinceStartup = 0f;
             timeScale = 1f;
         }
     }

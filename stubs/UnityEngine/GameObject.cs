@@ -11,7 +11,7 @@ namespace UnityEngine
         internal bool m_activeSelf = true;
         internal bool m_isAsset;
         internal bool m_placeholder;
-        internal string m_prefabPath;
+        internal bool m_inScene;
         internal List<Component> m_registered;
 
         public GameObject() : this("New Game Object")
@@ -38,7 +38,21 @@ namespace UnityEngine
             m_components.Add(t);
             if (inScene)
             {
+                SetInScene(true);
+            }
+        }
+
+        // Adds this object to the scene's roots or takes it out; activeInHierarchy reads the flag.
+        internal void SetInScene(bool inScene)
+        {
+            m_inScene = inScene;
+            if (inScene)
+            {
                 Engine.s_roots.Add(this);
+            }
+            else
+            {
+                Engine.s_roots.Remove(this);
             }
         }
 
@@ -55,7 +69,7 @@ namespace UnityEngine
                     return false;
                 }
                 Transform parent = transform.parent;
-                return parent == null ? Engine.s_roots.Contains(this) : parent.gameObject.activeInHierarchy;
+                return parent == null ? m_inScene : parent.gameObject.activeInHierarchy;
             }
         }
 
@@ -72,7 +86,7 @@ namespace UnityEngine
             }
             else
             {
-                Engine.StopCoroutinesInTree(this);
+                Engine.StopInactiveCoroutines();
             }
         }
 
@@ -149,21 +163,6 @@ namespace UnityEngine
             List<T> list = new List<T>();
             CollectInTree(list, includeInactive, true);
             return list.ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                foreach (Component c in t.gameObject.m_components)
-                {
-                    if (c is T found && !c.m_destroyed)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return default(T);
         }
 
         internal Component FindInTree(Type type, bool includeInactive, bool includeSelfWhenInactive)
@@ -277,7 +276,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)m_gameObject.GetComponentInChildren(typeof(T), includeInactive, true); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
         public void SendMessage(string methodName, object value = null) { m_gameObject.SendMessage(methodName, value); }
     }
 
@@ -288,7 +286,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Vector3 localEulerAngles { get; set; }
 
         public Vector3 position
         {
@@ -320,7 +317,7 @@ namespace UnityEngine
             }
             else
             {
-                Engine.s_roots.Remove(gameObject);
+                gameObject.SetInScene(false);
             }
             m_parent = parent;
             if (parent != null)
@@ -329,7 +326,7 @@ namespace UnityEngine
             }
             else if (!gameObject.m_isAsset)
             {
-                Engine.s_roots.Add(gameObject);
+                gameObject.SetInScene(true);
             }
             if (worldPositionStays)
             {
@@ -354,7 +351,6 @@ namespace UnityEngine
         }
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public Transform Find(string name)
         {
@@ -370,7 +366,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchoredPosition { get; set; }
 
         public Rect rect
         {
@@ -381,7 +376,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -411,16 +405,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Engine.s_invokes.Add(new Engine.PendingInvoke { due = Time.time + time, owner = this, method = methodName });
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.s_invokes.RemoveAll(i => i.owner == this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -56,20 +56,6 @@ namespace UnityEngine
             Engine.DestroyObject(obj);
         }
 
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.DestroyObject(obj);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyObject(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Clone(original, null);
@@ -172,11 +158,6 @@ namespace UnityEngine
 
         public void Apply()
         {
-        }
-
-        public byte[] EncodeToPNG()
-        {
-            return new byte[0];
         }
     }
 

@@ -76,11 +76,10 @@ namespace UnityEngine
         private class Data
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
-        internal static object s_data;
+        private static Data s_data;
 
         private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
 
@@ -92,33 +91,19 @@ namespace UnityEngine
                 {
                     s_data = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Data>(File.ReadAllText(FilePath)) : new Data();
                 }
-                return (Data)s_data;
+                return s_data;
             }
+        }
+
+        internal static void Reset()
+        {
+            s_data = null;
         }
 
         public static int GetInt(string key, int defaultValue = 0) { return Prefs.ints.TryGetValue(key, out int v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Prefs.ints[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Prefs.floats.TryGetValue(key, out float v) ? v : defaultValue; }
-        public static void SetFloat(string key, float value) { Prefs.floats[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return Prefs.strings.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Prefs.strings[key] = value; }
-
-        public static bool HasKey(string key)
-        {
-            return Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key) || Prefs.strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Prefs.ints.Remove(key);
-            Prefs.floats.Remove(key);
-            Prefs.strings.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            s_data = new Data();
-        }
 
         public static void Save()
         {
@@ -133,14 +118,11 @@ namespace UnityEngine
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
                 List<MemberInfo> members = new List<MemberInfo>();
-                for (Type t = objectType; t != null && t != typeof(object) && t.Assembly != typeof(JsonUtility).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in Engine.SerializedFields(objectType, true))
                 {
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!IsObjectReference(f.FieldType))
                     {
-                        if (!f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !IsObjectReference(f.FieldType))
-                        {
-                            members.Add(f);
-                        }
+                        members.Add(f);
                     }
                 }
                 return members;
@@ -200,20 +182,9 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("[Warning] " + message);
-        }
-
         public static void LogError(object message)
         {
             Console.WriteLine("[Error] " + message);
-            Engine.Errors.Add(Convert.ToString(message));
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
         }
     }
 
@@ -251,11 +222,6 @@ namespace UnityEngine
     {
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
-    }
-
-    public static class SystemInfo
-    {
-        public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
     }
 
     public class Camera : Behaviour
@@ -419,11 +385,6 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className) : base(className)
         {
-        }
-
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            return Call<T>(methodName, args);
         }
     }
 

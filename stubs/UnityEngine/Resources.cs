@@ -8,7 +8,8 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        internal static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, Type> s_scriptTypes = new Dictionary<string, Type>();
 
         private static string Root { get { return Path.Combine(Application.dataPath, "Resources"); } }
 
@@ -30,8 +31,13 @@ namespace UnityEngine
                 return cached;
             }
             string file = FindFile(path);
+            if (type == typeof(Object) && file == null)
+            {
+                // No file: a prefab, the same placeholder that Load<GameObject> gives.
+                return Load(path, typeof(GameObject));
+            }
             Object asset;
-            if (type == typeof(GameObject) || (type == typeof(Object) && file == null))
+            if (type == typeof(GameObject))
             {
                 asset = Engine.CreatePrefabAsset(path);
             }
@@ -45,6 +51,18 @@ namespace UnityEngine
             }
             s_cache[key] = asset;
             return asset;
+        }
+
+        internal static void Reset()
+        {
+            s_cache.Clear();
+            s_scriptTypes.Clear();
+        }
+
+        // A prefab registered after it was loaded is built again on the next load.
+        internal static void ForgetPrefab(string path)
+        {
+            s_cache.Remove(path + "|" + typeof(GameObject).FullName);
         }
 
         public static ResourceRequest LoadAsync<T>(string path) where T : Object
@@ -188,15 +206,19 @@ namespace UnityEngine
 
         private static Type ScriptType(string file)
         {
-            try
+            if (!s_scriptTypes.TryGetValue(file, out Type type))
             {
-                JToken script = JObject.Parse(File.ReadAllText(file))["m_Script"];
-                return script == null ? null : FindType((string)script);
+                try
+                {
+                    JToken script = JObject.Parse(File.ReadAllText(file))["m_Script"];
+                    type = script == null ? null : FindType((string)script);
+                }
+                catch (Newtonsoft.Json.JsonException)
+                {
+                }
+                s_scriptTypes[file] = type;
             }
-            catch (Newtonsoft.Json.JsonException)
-            {
-                return null;
-            }
+            return type;
         }
 
         internal static Type FindType(string name)
@@ -231,11 +253,6 @@ namespace UnityEngine
             }
         }
 
-        public static AssetBundle LoadFromFile(string path)
-        {
-            return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null;
-        }
-
         public Object LoadAsset(string name)
         {
             return Array.IndexOf(m_assets, name) < 0 ? null : Engine.CreatePrefabAsset("AssetBundles/" + name);
@@ -255,7 +272,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public class ResourceRequest : AsyncOperation

@@ -12,8 +12,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> m_listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
 
         public void Invoke()
         {
@@ -29,8 +27,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -85,7 +81,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
         public void SetNativeSize() { }
     }
 
@@ -140,10 +135,7 @@ namespace UnityEngine.UI
             {
                 if (m_placeholder == null)
                 {
-                    GameObject go = new GameObject("Placeholder", false);
-                    go.m_placeholder = true;
-                    go.transform.SetParent(transform, false);
-                    m_placeholder = go.AddComponent<Text>();
+                    m_placeholder = Engine.Placeholder("Placeholder", transform).AddComponent<Text>();
                 }
                 return m_placeholder;
             }
@@ -154,7 +146,6 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public float verticalNormalizedPosition { get; set; } = 1f;
-        public float horizontalNormalizedPosition { get; set; }
         public RectTransform content { get { return (RectTransform)transform; } }
     }
 
@@ -170,10 +161,6 @@ namespace UnityEngine.UI
     }
 
     public class VerticalLayoutGroup : LayoutGroup
-    {
-    }
-
-    public class HorizontalLayoutGroup : LayoutGroup
     {
     }
 }
