@@ -6,6 +6,7 @@ using UnityEngine;
 public class BucketBase
 {
     private Hashtable m_values = new Hashtable();
+    private bool m_dirty;
 
     public virtual string GetBucketKey()
     {
@@ -29,6 +30,7 @@ public class BucketBase
     public void Set(string key, string value)
     {
         m_values[key] = value;
+        m_dirty = true;
     }
 
     public void Load()
@@ -38,6 +40,10 @@ public class BucketBase
 
     public void Save()
     {
-        PlayerPrefs.SetString(GetBucketKey(), JSON.JsonEncode(m_values));
+        if (m_dirty)
+        {
+            PlayerPrefs.SetString(GetBucketKey(), JSON.JsonEncode(m_values));
+            m_dirty = false;
+        }
     }
 }

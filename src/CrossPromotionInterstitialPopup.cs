@@ -10,9 +10,12 @@ public class CrossPromotionInterstitialPopup : PopupBase
 
     public static bool TryShowBootPromotionInterstitial(Action closedCallback)
     {
-        bool firstTry = !s_tried;
+        if (s_tried)
+        {
+            return false;
+        }
         s_tried = true;
-        if (!firstTry || !MonoSingleton<CrossPromotionManager>.Instance.CanShowCrossPromotionAtLocation(CrossPromotionLocations.INTERSTITIAL))
+        if (!MonoSingleton<CrossPromotionManager>.Instance.CanShowCrossPromotionAtLocation(CrossPromotionLocations.INTERSTITIAL))
         {
             return false;
         }

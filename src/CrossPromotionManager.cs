@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Core.Utils;
 using Evrario;
-using EvrarioRequests;
 using UnityEngine;
 
 public class CrossPromotionManager : MonoSingleton<CrossPromotionManager>
@@ -15,16 +14,8 @@ public class CrossPromotionManager : MonoSingleton<CrossPromotionManager>
     {
         ServerObjectFactory.RegisterType<CrossPromotion>(TYPE);
 
-        Request request = new Request
-        {
-            method = "GET",
-            endpoint = ENDPOINT,
-            cacheToDisk = true,
-            hitCacheSearch = new CacheSearchCriteria { type = typeof(CrossPromotion), includeInServerResponse = false },
-        };
-        BaseOptions options = new BaseOptions();
-        options.UpdateArgs(request.requestData.args);
-        MonoSingleton<Server>.Instance.QueueRequest(request, options.requestGroupId, error => Debug.Log("Cross promotions not fetched"), Parse, Parse, options.cacheTimeOut);
+        MonoSingleton<Server>.Instance.QueueRequest(new Request { endpoint = ENDPOINT, cacheToDisk = true }, null,
+            error => Debug.Log("Cross promotions not fetched"), Parse, Parse, 0);
     }
 
     private void Parse(ResponseObjectHandler objHandler)

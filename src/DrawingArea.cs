@@ -63,7 +63,7 @@ public class DrawingArea : MonoBehaviour
         {
             return;
         }
-        if (Input.GetMouseButtonUp(0) || !Input.GetMouseButton(0))
+        if (!Input.GetMouseButton(0))
         {
             EndStroke();
         }

@@ -1,5 +1,6 @@
 using System;
 using AdNetwork;
+using Core.Events;
 using Core.Utils;
 using Evrario.Market;
 using UnityEngine;
@@ -17,9 +18,19 @@ namespace Core.Ads
             return MonoSingleton<ProductManager>.Instance.HasPurchasedNoAds();
         }
 
-        protected override void Update()
+        protected override void Init()
         {
-            base.Update();
+            CurrencyEvents.CurrencyUpdated += HandleCurrencyUpdated;
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            CurrencyEvents.CurrencyUpdated -= HandleCurrencyUpdated;
+        }
+
+        private void HandleCurrencyUpdated(int value)
+        {
             if (Advertisement.bannerShown && HasNoAds())
             {
                 Advertisement.ShowBanner(false);

@@ -9,18 +9,10 @@ namespace Core.Analytics
             public readonly string name;
             public readonly object value;
 
-            internal Param(string name, object value)
+            public Param(string name, object value)
             {
                 this.name = name;
                 this.value = value;
-            }
-
-            public Param(string name, int value) : this(name, (object)value)
-            {
-            }
-
-            public Param(string name, float value) : this(name, (object)value)
-            {
             }
 
             public override string ToString()
@@ -34,14 +26,9 @@ namespace Core.Analytics
             SendEvent(eventName, new Param[0]);
         }
 
-        public static void SendEvent(string eventName, string paramName, int value)
+        public static void SendEvent(string eventName, string paramName, object value)
         {
             SendEvent(eventName, new[] { new Param(paramName, value) });
-        }
-
-        public static void SendEvent(string eventName, string paramName, string value)
-        {
-            SendEvent(eventName, new[] { new Param(paramName, (object)value) });
         }
 
         public static void SendEvent(string eventName, Param[] parameters)

@@ -1,3 +1,4 @@
+using System.Linq;
 using Core.Utils;
 using UnityEngine;
 
@@ -7,25 +8,19 @@ namespace Core.Notifications
     {
         [SerializeField] private GameObject m_badge;
 
-        private bool m_showing;
-
         public void Configure(Notification[] notifications, bool markRead)
         {
-            m_showing = false;
-            foreach (Notification notification in notifications)
-            {
-                m_showing |= NotificationRefresher.Instance.IsUnread(notification);
-            }
+            bool showing = notifications.Any(notification => NotificationRefresher.Instance.IsUnread(notification));
             if (markRead)
             {
                 NotificationRefresher.Instance.SetNotificationsRead(notifications);
             }
-            m_badge.SetActive(m_showing);
+            m_badge.SetActive(showing);
         }
 
         public bool IsShowingNotification()
         {
-            return m_showing;
+            return m_badge.activeSelf;
         }
     }
 }

@@ -5,7 +5,6 @@ namespace Core.Utils
     public abstract class MonoSingleton<T> : BaseBehaviour where T : MonoBehaviour
     {
         private static T s_instance;
-        private bool m_initialised;
 
         public static T Instance
         {
@@ -35,9 +34,8 @@ namespace Core.Utils
             {
                 s_instance = this as T;
             }
-            if (s_instance == this && !m_initialised)
+            if (s_instance == this)
             {
-                m_initialised = true;
                 Init();
             }
         }

@@ -9,6 +9,7 @@ namespace Core.Utils
         private static readonly List<PopupBase> s_openPopups = new List<PopupBase>();
 
         protected Action<int> m_callback;
+        private GameObject m_root;
 
         public static T ShowPopup<T>(string path, Action<int> callback = null) where T : PopupBase
         {
@@ -16,6 +17,7 @@ namespace Core.Utils
             GameObject popupObject = Instantiate(Resources.Load<GameObject>(path), canvas);
             T popup = popupObject.GetComponentInChildren<T>(true);
             popup.m_callback = callback;
+            popup.m_root = popupObject;
             s_openPopups.Add(popup);
             UIEvents.SendPopUpOpening();
             return popup;
@@ -43,7 +45,7 @@ namespace Core.Utils
 
         protected void Close()
         {
-            Destroy(gameObject);
+            Destroy(m_root != null ? m_root : gameObject);
         }
     }
 }

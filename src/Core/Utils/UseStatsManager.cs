@@ -28,7 +28,7 @@ namespace Core.Utils
             {
                 m_pausedAt = DateTime.Now;
             }
-            else if ((DateTime.Now - m_pausedAt).TotalMinutes >= SESSION_GAP_MINUTES)
+            else if (m_pausedAt != default(DateTime) && (DateTime.Now - m_pausedAt).TotalMinutes >= SESSION_GAP_MINUTES)
             {
                 SaveDataManager.SetInt(SESSIONS, GetNumberOfSessions() + 1);
             }

@@ -111,7 +111,6 @@ namespace Core.XP
             m_xpToFill = 0f;
             m_barAnim.speed = 0f;
             m_floatTempBarValue = Mathf.Min(m_floatTempBarValue, m_barMax);
-            m_barValue = Mathf.RoundToInt(m_floatTempBarValue);
             ShowBar();
             StopLoopingXPSound();
         }

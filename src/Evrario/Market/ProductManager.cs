@@ -94,9 +94,14 @@ namespace Evrario.Market
             return HasProductIDs() ? m_products.GetSubscriptionProductID() : null;
         }
 
+        public Product GetSubscriptionProduct()
+        {
+            return GetProductWithClientID(GetSubscriptionProductID());
+        }
+
         public bool HasPurchasedSubscription()
         {
-            return InventoryItemManager.Instance.HasPurchasedProduct(GetProductWithClientID(GetSubscriptionProductID()));
+            return InventoryItemManager.Instance.HasPurchasedProduct(GetSubscriptionProduct());
         }
 
         public bool HasPurchasedNoAds()

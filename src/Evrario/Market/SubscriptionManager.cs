@@ -6,19 +6,13 @@ namespace Evrario.Market
     {
         public bool GetSubscriptionEnabled()
         {
-            ProductManager products = ProductManager.Instance;
-            return SubscriptionEnabledClientSwitch() && products.GetProductWithClientID(products.GetSubscriptionProductID()) != null;
-        }
-
-        public bool GetSubscriptionBootFullScreenPopUpEnabled()
-        {
-            return GetSubscriptionEnabled() && SubscriptionBootFullScreenPopUpEnabledClientSwitch();
+            return SubscriptionEnabledClientSwitch() && ProductManager.Instance.GetSubscriptionProduct() != null;
         }
 
         // Shown at boot, when the client switches it on, to a player without the subscription.
         public void TryShowBootFullScreenPopUp()
         {
-            if (GetSubscriptionBootFullScreenPopUpEnabled() && !ProductManager.Instance.HasPurchasedSubscription())
+            if (GetSubscriptionEnabled() && SubscriptionBootFullScreenPopUpEnabledClientSwitch() && !ProductManager.Instance.HasPurchasedSubscription())
             {
                 PopupBase.ShowPopup<PopUpSubscriptionFullScreen>(PopUpSubscriptionFullScreen.PREFAB_NAME);
             }
