@@ -39,7 +39,7 @@ public class CustomiseTests : GameTest
             Run(1.5f);
             Assert.Equal(i, SaveDataManager.GetInt("VIDEO_REWARD_KEY_", "RobotCharacter"));
         }
-        Assert.True(Cell("RobotCharacter") && Cell("RobotCharacter").IsCellEquipped());
+        Assert.True(Cell("RobotCharacter").IsCellEquipped());
         Assert.True(Cell("PencilCharacter").IsCellUnlocked() && !Cell("PencilCharacter").IsCellEquipped());
 
         Active<DrawItCustomiseScreen>().OnBackButtonPressed();
@@ -55,8 +55,7 @@ public class CustomiseTests : GameTest
     {
         BootToHome();
         CustomiseButton button = Active<CustomiseButton>();
-        typeof(CustomiseButton).GetField("m_customiseScreenName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .SetValue(button, "CustomiseScreen");
+        SetField(button, "m_customiseScreenName", "CustomiseScreen");
         button.OnCustomisePressed();
         Run(0.5f);
         Category category = Active<Category>();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Core.Utils;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -28,8 +27,7 @@ public class DrawingDataTests : GameTest
             many.Add(drawing);
         }
         File.WriteAllText(Path.Combine(copy, "JsonData", "apple.json"), many.ToString());
-        FieldInfo dataPath = typeof(Application).GetField("s_dataPath", BindingFlags.NonPublic | BindingFlags.Static);
-        dataPath.SetValue(null, copy);
+        SetStatic(typeof(Application), "s_dataPath", copy);
         try
         {
             DrawingDataParse parse = Engine.Placeholder("DrawingDataParse").AddComponent<DrawingDataParse>();
@@ -46,7 +44,7 @@ public class DrawingDataTests : GameTest
         }
         finally
         {
-            dataPath.SetValue(null, assets);
+            SetStatic(typeof(Application), "s_dataPath", assets);
             Directory.Delete(copy, true);
         }
     }
@@ -55,7 +53,7 @@ public class DrawingDataTests : GameTest
     public void DrawStringDrawsOneScaledLinePerStrokeInPlaceOfTheLastDrawing()
     {
         DrawStringData data = Engine.Placeholder("DrawStringData").AddComponent<DrawStringData>();
-        typeof(DrawStringData).GetField("m_scale", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, 100f);
+        SetField(data, "m_scale", 100f);
         data.DrawString("[[[0,50],[100,200]]]");
         data.DrawString("[[[0,100,255],[0,50,100]],[[10],[20]]]");
 

@@ -22,7 +22,6 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
-        Engine.Reset();
         GameServer.GameServerHost.Stop();
         ResetStatics();
         try
@@ -38,13 +37,12 @@ public abstract class GameTest : IDisposable
     {
         Engine.Reset();
         GameScores.Reset();
-        Time.timeScale = 1f;
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        typeof(TensorFlow.AndroidTensorFlow).GetField("numberOfRunningInfers", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-        typeof(HomeScreen).GetField("s_started", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        typeof(GDPRReminderWidget).GetField("s_isShowing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        typeof(CrossPromotionInterstitialPopup).GetField("s_tried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        typeof(PopUpSubscription).GetField("s_shownThisSession", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        SetStatic(typeof(TensorFlow.AndroidTensorFlow), "numberOfRunningInfers", 0);
+        SetStatic(typeof(HomeScreen), "s_started", false);
+        SetStatic(typeof(GDPRReminderWidget), "s_isShowing", false);
+        SetStatic(typeof(CrossPromotionInterstitialPopup), "s_tried", false);
+        SetStatic(typeof(PopUpSubscription), "s_shownThisSession", false);
     }
 
     /// <summary>Starts the server stand-in (unless offline) and the boot scene, and runs until the settings are in.</summary>
@@ -69,9 +67,14 @@ public abstract class GameTest : IDisposable
         Assert.NotNull(Active<HomeScreen>());
     }
 
+    protected static void SetConsent(bool agreed)
+    {
+        Core.Utils.SaveDataManager.SetBool("agreed_", Core.Bootstrap.Instance.GetGDPRData().version, agreed);
+    }
+
     protected static void SetConsentAndTutorialDone()
     {
-        Core.Utils.SaveDataManager.SetBool("agreed_", Core.Bootstrap.Instance.GetGDPRData().version, true);
+        SetConsent(true);
         Core.Utils.SaveDataManager.SetBool("COMPLETED_FTUE", true);
         Core.Utils.SaveDataManager.Instance.Save();
     }
@@ -103,7 +106,12 @@ public abstract class GameTest : IDisposable
 
     protected static int Coins()
     {
-        return Evrario.Market.BankManager.Instance.GetCurrencyBalance("coin");
+        return Balance("coin");
+    }
+
+    protected static int Balance(string currency)
+    {
+        return Evrario.Market.BankManager.Instance.GetCurrencyBalance(currency);
     }
 
     protected static bool Owns(string code)
@@ -140,16 +148,36 @@ public abstract class GameTest : IDisposable
         Engine.Step(FRAME);
     }
 
-    protected static object Field(object target, string name)
+    private static FieldInfo FieldOf(Type type, string name)
     {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        for (Type t = type; t != null; t = t.BaseType)
         {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
             if (f != null)
             {
-                return f.GetValue(target);
+                return f;
             }
         }
         throw new ArgumentException(name);
+    }
+
+    protected static object Field(object target, string name)
+    {
+        return FieldOf(target.GetType(), name).GetValue(target);
+    }
+
+    protected static void SetField(object target, string name, object value)
+    {
+        FieldOf(target.GetType(), name).SetValue(target, value);
+    }
+
+    protected static object Static(Type type, string name)
+    {
+        return FieldOf(type, name).GetValue(null);
+    }
+
+    protected static void SetStatic(Type type, string name, object value)
+    {
+        FieldOf(type, name).SetValue(null, value);
     }
 }

@@ -122,7 +122,7 @@ public class GdprTests : GameTest
     {
         BootToHome();
         Assert.Null(Active<PopUpGDPRReminder>());
-        SaveDataManager.SetBool("agreed_", Core.Bootstrap.Instance.GetGDPRData().version, false);
+        SetConsent(false);
         GDPRManager manager = MonoSingleton<GDPRManager>.Instance;
 
         manager.TryShowGDPRReminder(false);

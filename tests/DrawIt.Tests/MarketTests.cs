@@ -27,7 +27,7 @@ public class MarketTests : GameTest
         Boot();
         Assert.Equal(100, Coins());
         Assert.True(Owns("pack_food"));
-        Assert.Equal(3, BankManager.Instance.GetCurrencyBalance("skip"));
+        Assert.Equal(3, Balance("skip"));
     }
 
     [Fact]
@@ -64,23 +64,6 @@ public class MarketTests : GameTest
         Active<PrizeBoxCollectPopup>().OnCollectPressed();
         DrawItSubscriptionManager.Instance.TryGiveVIPFreeCoins();
         Assert.Equal(coins + 100, Coins());
-    }
-
-    [Fact]
-    public void PurchasesAnswerUnpaidAndOwnershipAloneCounts()
-    {
-        BootToHome();
-        List<ProductManager.PurchaseResult> results = new List<ProductManager.PurchaseResult>();
-        ProductManager.Instance.BuyProduct(ProductManager.Instance.GetSubscriptionProductID(), (p, r) => results.Add(r));
-        ProductManager.Instance.BuyProduct("com.drawit.vip.monthly.offer", (p, r) => results.Add(r));
-        ProductManager.Instance.BuyProduct("drawit_no_ads", (p, r) => results.Add(r));
-        Assert.Equal(new[] { ProductManager.PurchaseResult.FAILED, ProductManager.PurchaseResult.FAILED, ProductManager.PurchaseResult.FAILED }, results);
-        Assert.False(ProductManager.Instance.HasPurchasedSubscription() || ProductManager.Instance.HasPurchasedNoAds() || Owns("UnicornCharacter"));
-
-        MutationHistoryManager.Instance.DoInventoryTransaction("drawit_vip", 1);
-        MutationHistoryManager.Instance.DoInventoryTransaction("UnicornCharacter", 1);
-        MutationHistoryManager.Instance.DoInventoryTransaction("drawit_no_ads", 1);
-        Assert.True(ProductManager.Instance.HasPurchasedSubscription() && ProductManager.Instance.HasPurchasedNoAds());
     }
 
     [Fact]

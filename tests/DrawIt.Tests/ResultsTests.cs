@@ -2,7 +2,6 @@ using System.Linq;
 using Core.Utils;
 using Core.XP;
 using Evrario;
-using Evrario.Market;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -21,11 +20,6 @@ public class ResultsTests : GameTest
         GameScores.ai3Name = "C";
         DrawItScreenManager.ReplaceAllScreens(DrawItScreenManager.Screen.RESULTS_SCREEN);
         return Active<ResultsScreen>();
-    }
-
-    private static int Balance(string currency)
-    {
-        return BankManager.Instance.GetCurrencyBalance(currency);
     }
 
     [Fact]
@@ -68,8 +62,8 @@ public class ResultsTests : GameTest
         settings.playerPositionInTieMode = 0;
         Assert.Equal("A", ShowResults(5, 5, 3, 1).m_firstPlaceName.text);
 
-        settings.playerPositionInTieMode = 2;
-        Assert.Contains(ShowResults(5, 5, 3, 1).m_secondPlaceName.text, new[] { "A", "Player" });
+        settings.playerPositionInTieMode = 2; // a coin decides the tie: over 20 shows both come first
+        Assert.Equal(new[] { "A", "Player" }, Enumerable.Range(0, 20).Select(i => ShowResults(5, 5, 3, 1).m_firstPlaceName.text).Distinct().OrderBy(n => n));
 
         settings.playerPositionInTieMode = 1;
         ResultsScreen results = ShowResults(5, 5, 3, 1);

@@ -12,8 +12,6 @@ using Xunit;
 
 public class RoundTests : GameTest
 {
-    private const BindingFlags STATIC = BindingFlags.NonPublic | BindingFlags.Static;
-
     /// <summary>From home to the ribbon's start of the game, with the pack (if any) whose first words lead the pairs.</summary>
     private void StartRound(string forcedPack = "")
     {
@@ -76,7 +74,10 @@ public class RoundTests : GameTest
         Run(60f);
         Assert.NotNull(Active<TimeUp>());
         Assert.Equal(1, GameScores.playerScore);
-        Assert.True(GameScores.ai1Score + GameScores.ai2Score + GameScores.ai3Score > 0);
+        int[] ai = { GameScores.ai1Score, GameScores.ai2Score, GameScores.ai3Score };
+        OpponentManager opponents = Active<OpponentManager>();
+        Assert.Equal(ai, opponents.m_players.Select(p => p.GetComponentInChildren<ScoreCounter>().GetScore()));
+        Assert.True(ai.Count(n => n > 0) > 1);
         Assert.Equal("{\"m_scoreQueue\":[1]}", SaveDataManager.GetString("SCORE_QUEUE", string.Empty));
         Active<TimeUp>().AnimEventTriggerResults(); // an interstitial first, then the results
         Run(1.2f);
@@ -116,7 +117,7 @@ public class RoundTests : GameTest
         Ribbon ribbon = Active<Ribbon>();
 
         canvas.OnSkipPressed();
-        Assert.Equal(2, MonoSingleton<Evrario.Market.BankManager>.Instance.GetCurrencyBalance("skip"));
+        Assert.Equal(2, Balance("skip"));
         Assert.True(((UIAnimator)Field(kangaroo, "m_uiAnimator")).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Skipped"));
         kangaroo.AnimEventTriggerSkip();
         ribbon.AnimEventChangeWords();
@@ -147,6 +148,10 @@ public class RoundTests : GameTest
         Engine.Pause(true);
         Run(0.1f);
         Assert.Single(Engine.Roots.SelectMany(r => r.GetComponentsInChildren<PopupPausedAfterSoftReset>()));
+        Assert.Equal(0f, Time.timeScale);
+        Active<PopupPausedAfterSoftReset>().OnClosePressed();
+        Run(0.1f);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -185,17 +190,16 @@ public class RoundTests : GameTest
     public void TheDrawingReachesTheRecogniserAsSimplifiedStroke3Data()
     {
         StartRound();
-        FieldInfo running = typeof(TensorFlow.AndroidTensorFlow).GetField("numberOfRunningInfers", STATIC);
-        running.SetValue(null, 1); // an inference in flight: the drawing waits for its answer
+        SetStatic(typeof(TensorFlow.AndroidTensorFlow), "numberOfRunningInfers", 1); // an inference in flight: the drawing waits for its answer
         Draw(100, 100, 150, 150, 200, 200, 250, 250, 300, 300);
         Draw(300, 100, 300, 200);
         Run(0.3f);
 
-        double[] data = (double[])typeof(TensorFlow.AndroidTensorFlow).GetField("savedCall", STATIC).GetValue(null);
+        double[] data = (double[])Static(typeof(TensorFlow.AndroidTensorFlow), "savedCall");
         Assert.Equal(new double[] { 0, 0, 0, 1, 1, 1, 0, -1, 0, 0, 0.5, 1 }, data.Select(d => Math.Round(d, 4)));
         TensorFlow.AndroidTensorFlow.SendInferResultEvent("[]");
         Run(0.1f);
-        Assert.Equal(0, running.GetValue(null));
+        Assert.Equal(0, Static(typeof(TensorFlow.AndroidTensorFlow), "numberOfRunningInfers"));
         Assert.NotEqual(string.Empty, Active<RobotGuesser>().m_guessText.text);
     }
 }

@@ -13,7 +13,7 @@ public class TutorialTests : GameTest
     private void BootIntoTutorial(FTUEAB.FTUEGroupType scheme)
     {
         Boot();
-        SaveDataManager.SetBool("agreed_", Core.Bootstrap.Instance.GetGDPRData().version, true);
+        SetConsent(true);
         SaveDataManager.SetString(EvrarioSaveDataManager.FTUE_GROUP, JsonUtility.ToJson(new FTUEAB.FTUEGroup { scheme = scheme, code = "test" }));
         SaveDataManager.Instance.Save();
         Engine.Reset();
