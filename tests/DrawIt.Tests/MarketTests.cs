@@ -11,6 +11,26 @@ using Xunit;
 public class MarketTests : GameTest
 {
     [Fact]
+    public void OwningNoAdsStopsBannersAndInterstitialsButNotRewardVideos()
+    {
+        BootToHome();
+        Run(2f);
+        Core.Ads.AdsManager ads = Core.Ads.AdsManager.Instance;
+        ads.EnableBannerAds(true);
+        Assert.True(AdNetwork.Advertisement.bannerShown);
+        Assert.True(ads.CanShowIntersitial("clear_button"));
+
+        MutationHistoryManager.Instance.DoInventoryTransaction("drawit_no_ads", 1);
+
+        Assert.False(AdNetwork.Advertisement.bannerShown);
+        ads.EnableBannerAds(true);
+        Assert.False(AdNetwork.Advertisement.bannerShown);
+        Assert.False(ads.CanShowIntersitial("clear_button"));
+        Assert.False(ads.TryToShowInterstitial("after_results"));
+        Assert.True(ads.CanShowUserRequestedAd("SPIN"));
+    }
+
+    [Fact]
     public void BankAndInventoryChangesAreSavedAndAnnouncedAndStartingBalancesGivenOnce()
     {
         BootToHome();
