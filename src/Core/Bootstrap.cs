@@ -54,7 +54,8 @@ namespace Core
         private void HandleGameSettingsUpdated()
         {
             EvrarioEvents.GameSettingsUpdated -= HandleGameSettingsUpdated;
-            if (MonoSingleton<GDPRManager>.Instance.HasGivenConsent())
+            // Asks once for this consent version; a refusing player is reminded at home instead.
+            if (SaveDataManager.HasKey("agreed_", GetGDPRData().version))
             {
                 ShowFirstScreen(0);
             }

@@ -24,6 +24,11 @@ namespace Player
         {
             Boot.StartServer();
             Boot.Start();
+            // The boot's first answers arrive in real time: run frames until it shows its first screen or popup (at most 20 s of real time).
+            while (Canvas().childCount == 0 && s_clock.Elapsed.TotalSeconds < 20)
+            {
+                Frame();
+            }
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {

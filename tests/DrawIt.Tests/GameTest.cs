@@ -72,9 +72,9 @@ public abstract class GameTest : IDisposable
         Core.Utils.SaveDataManager.SetBool("agreed_", Core.Bootstrap.Instance.GetGDPRData().version, agreed);
     }
 
-    protected static void SetConsentAndTutorialDone()
+    protected static void SetConsentAndTutorialDone(bool agreed = true)
     {
-        SetConsent(true);
+        SetConsent(agreed);
         Core.Utils.SaveDataManager.SetBool("COMPLETED_FTUE", true);
         Core.Utils.SaveDataManager.Instance.Save();
     }

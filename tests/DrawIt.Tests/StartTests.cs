@@ -4,18 +4,21 @@ using Xunit;
 public class StartTests : GameTest
 {
     [Fact]
-    public void NewPlayerGetsConsentPopupAndReturningPlayerStartsHomeFromCache()
+    public void NewPlayerGetsConsentPopupAndRefusingPlayerStartsHomeFromCacheAndIsReminded()
     {
         Boot();
         Assert.NotNull(Active<PopUpGDPROneTap>());
         Assert.Null(Active<HomeScreen>());
 
-        SetConsentAndTutorialDone();
+        SetConsentAndTutorialDone(agreed: false);
         UnityEngine.Engine.Reset();
         GameServer.GameServerHost.Stop();
         Boot(server: false);
 
         Assert.NotNull(Active<HomeScreen>());
         Assert.Null(Active<PopUpGDPROneTap>());
+        Assert.Null(Active<PopUpGDPRReminder>());
+        Active<CrossPromotionInterstitialPopup>().OnClosePressed();
+        Assert.NotNull(Active<PopUpGDPRReminder>());
     }
 }

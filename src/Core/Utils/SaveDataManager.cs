@@ -74,6 +74,11 @@ namespace Core.Utils
             Instance.GetBucket(key).Set(key + subKey, value?.ToString(CultureInfo.InvariantCulture));
         }
 
+        public static bool HasKey(string key, string subKey)
+        {
+            return Get(key, subKey) != null;
+        }
+
         public static bool GetBool(string key, bool defaultValue = false)
         {
             return GetBool(key, "", defaultValue);
