@@ -23,14 +23,19 @@ namespace Player
         public static void Main()
         {
             Boot.StartServer();
+            // set lines at the top act before the boot, as device state does on a phone.
+            string line;
+            while ((line = Console.ReadLine()) != null && line.Trim().StartsWith("set "))
+            {
+                Run(line.Trim());
+            }
             Boot.Start();
             // The boot's first answers arrive in real time: run frames until it shows its first screen or popup (at most 20 s of real time).
             while (Canvas().childCount == 0 && s_clock.Elapsed.TotalSeconds < 20)
             {
                 Frame();
             }
-            string line;
-            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+            for (; line != null && line.Trim() != "quit"; line = Console.ReadLine())
             {
                 Run(line.Trim());
             }
