@@ -357,10 +357,10 @@ public class CanvasWidget : MonoBehaviour
             StopCoroutine(m_clearInterstitialCoroutine);
         }
 
-        if (m_pausePopUp)
+        if (m_clearInterstialPopup)
         {
-            m_pausePopUp.OnClosePressed();
-            m_pausePopUp = null;
+            m_clearInterstialPopup.OnClosePressed();
+            m_clearInterstialPopup = null;
         }
 
         switch (result)

@@ -144,7 +144,7 @@ public class DrawingDataParse : MonoBehaviour
         if (lowestIndexList.Count > 0)
         {
             // Adjacent entries of the sorted list become pairs: entries 0 and 1, then 2 and 3, and
-            // so on, until t reaches 30 words, which is 15 pairs.
+            // so on, until t reaches 30 words, which is 15 pairs, or the list runs out.
             lowestIndexList.Sort(SortWords);
 
             int index = 0;
@@ -153,7 +153,7 @@ public class DrawingDataParse : MonoBehaviour
 
             int addedToListCount = WORDS_FOR_GAME;
             int t = 0;
-            while (t < addedToListCount)
+            while (t < addedToListCount && index + 1 < lowestIndexList.Count)
             {
                 if (lowestIndexList[index].word != previousWord && lowestIndexList[index].word != nextWord && lowestIndexList[index + 1].word != previousWord && lowestIndexList[index + 1].word != nextWord)
                 {
@@ -245,8 +245,8 @@ public class DrawingDataParse : MonoBehaviour
         // Only the first 15 pairs are loaded, two words each, so 30 loads are started.
         for (int i = 0, counter = WORD_PAIRS_FOR_GAME; i < counter; i++)
         {
-            filesToLoad.Add(m_wordPairsThisLevel[i].word1);
-            filesToLoad.Add(m_wordPairsThisLevel[i].word2);
+            filesToLoad.Add(GetWordPair(i).word1);
+            filesToLoad.Add(GetWordPair(i).word2);
         }
 
         Load(filesToLoad);
@@ -262,7 +262,7 @@ public class DrawingDataParse : MonoBehaviour
         m_loadCount = 0;
         // Load passes false for checkAlreadyInFiles, so every name is loaded even if m_data
         // already holds it.
-        m_loadNeeded = fileNames.Count - 1;
+        m_loadNeeded = fileNames.Count;
         for (int i = 0; i < fileNames.Count; i++)
         {
             LoadFiles(fileNames[i], false);
@@ -280,7 +280,7 @@ public class DrawingDataParse : MonoBehaviour
         foreach (FileInfo info in fileInfo)
         {
             path = Path.Combine(Application.dataPath, "JsonData/");
-            dataSets.Clear();
+            dataSets = new List<DataSet>();
             if (File.Exists(path + info.Name))
             {
                 string dataAsJson = File.ReadAllText(path + info.Name);

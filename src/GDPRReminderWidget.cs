@@ -44,6 +44,7 @@ public class GDPRReminderWidget : BaseBehaviour
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
+		s_isShowing = false;
 		UIEvents.PopUpOpening-=HandlePopUpOpening;
 	}
 

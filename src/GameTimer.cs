@@ -2,9 +2,9 @@
  * Runs the round countdown. On GameStarted it resets its state, plays the whole-countdown
  * animation with a completion callback, and sets the animator speed from the configured duration
  * in milliseconds. Update accumulates elapsed seconds and starts a looping clock tick once, in the
- * final SOUNDTIME seconds. When the animation completes, CallbackCountDownFinished plays the
- * time-up sounds and raises GameOver. AnimEventStage2 and AnimEventState1 switch the fill and line
- * animations to stages 2 and 1 when called.
+ * final SOUNDTIME seconds. When the animation completes, CallbackCountDownFinished stops the timer
+ * and its tick, plays the time-up sounds and raises GameOver. AnimEventStage2 and AnimEventState1
+ * switch the fill and line animations to stages 2 and 1 when called.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -97,6 +97,8 @@ public class GameTimer : MonoBehaviour
 
     public void CallbackCountDownFinished()
     {
+        m_gameStarted = false;
+        AudioManager.Instance.Stop(2);
         // Both time-up clips are played at the same moment, before GameOver is raised.
         AudioManager.Instance.PlayOneShot(AudioClips.TIME_UP, -1, 1f);
         AudioManager.Instance.PlayOneShot(AudioClips.TIME_UP2, -1, 1f);

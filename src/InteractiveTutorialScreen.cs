@@ -244,6 +244,11 @@ public class InteractiveTutorialScreen : UI.Screen
             StopCoroutine(m_timeLimit);
             m_timeLimit = null;
         }
+        if (m_keepDrawing != null)
+        {
+            StopCoroutine(m_keepDrawing);
+            m_keepDrawing = null;
+        }
         m_numIncorrectGuesses = -10;
         m_drawingArea.Enabled = true;
         m_tutorialText.text = TextManager.Get(m_tutorial2 ? FTUE_DRAW_ONE :FTUE_DRAW_WORD);

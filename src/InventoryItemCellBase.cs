@@ -66,7 +66,7 @@ public class InventoryItemCellBase : BaseBehaviour
     private void SetNotificationWidget()
     {
         NotificationWidget widget = GetComponentInChildren<NotificationWidget>();
-        if (widget != null)
+        if (widget != null && m_item != null)
         {
             widget.Configure(new Notification[] { new Notification(m_item.clientID, INVENTORY) }, false);
         }
@@ -189,7 +189,6 @@ public class InventoryItemCellBase : BaseBehaviour
     {
         SetState(CellState.EQUIPPED);
 
-        m_equipButton.SetActive(false);
         m_unlockedOverlay.SetActive(false);
         m_equippedOverlay.SetActive(true);
         m_titleLockedImage.SetActive(false);
@@ -205,7 +204,6 @@ public class InventoryItemCellBase : BaseBehaviour
     {
         SetState(CellState.REWARD);
 
-        m_equipButton.SetActive(false);
         m_unlockedOverlay.SetActive(false);
         m_equippedOverlay.SetActive(false);
         m_titleLockedImage.SetActive(false);

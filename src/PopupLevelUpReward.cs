@@ -69,7 +69,7 @@ public class PopupLevelUpReward : Core.Utils.PopupBase
                         invItem = InventoryItemManager.Instance.GetInventoryItem(inventoryItemCode);
                         if (invItem != null)
                         {
-                            item = InventoryItemThemeManager.Instance.GetItemInformation(invItem.clientID) as CharacterThemeAccessor;
+                            item = InventoryItemManager.Instance.GetPlayerOwnsInventoryItem(invItem) ? null : InventoryItemThemeManager.Instance.GetItemInformation(invItem.clientID) as CharacterThemeAccessor;
                             if (item)
                             {
                                 m_characterImage.sprite = item.m_characterPortrait;
@@ -81,10 +81,14 @@ public class PopupLevelUpReward : Core.Utils.PopupBase
                             }
                         }
                     }
+                    if (item)
+                    {
+                        break;
+                    }
                 }
             }
 
-            if (invItem != null)
+            if (item)
             {
                 MutationHistoryManager.Instance.DoInventoryTransaction(invItem.code, 1);
 
@@ -170,7 +174,6 @@ public class PopupLevelUpReward : Core.Utils.PopupBase
             // Try show Ad
             if (AdsManager.Instance.CanShowUserRequestedAd(DOUBLE_COINS))
             {
-                AwardCoins();
                 AdsManager.Instance.ShowUserRequestedAd(WatchVideoForDoubleCallback, DOUBLE_COINS);
             }
             else {
@@ -199,6 +202,7 @@ public class PopupLevelUpReward : Core.Utils.PopupBase
         }
         else
         {
+            AwardCoins();
             AwardCoins();
             CloseAndReturn();
         }

@@ -91,6 +91,7 @@ public class PrizeBoxCollectPopup : PopupBase
     {
         if (result == AdsManager.VideoResult.Finished)
         {
+            MonoSingleton<Evrario.MutationHistoryManager>.Instance.DoBankTransaction("coin", m_coinsToGive, "vip_coins");
             m_coinsToGive += m_coinsToGive;
             if (m_totalText != null)
             {

@@ -16,6 +16,7 @@ public class RenderTextureRig : Core.Utils.BaseBehaviour
 		GameObject copyGob = GameObject.Instantiate (gOb, m_camera.transform);
 		copyGob.transform.localPosition = new Vector3 (0f, 0f, 1000f);
 
+		Destroy (m_renderTexture);
 		m_renderTexture = new RenderTexture (m_resWidth, m_resHeight, 24);
 		m_camera.targetTexture = m_renderTexture;
 	}
@@ -31,6 +32,11 @@ public class RenderTextureRig : Core.Utils.BaseBehaviour
 		screenshotTexture.Apply();
 		RenderTexture.active = m_currentRT;
 		return screenshotTexture;
+	}
+
+	protected override void OnDestroy(){
+		base.OnDestroy();
+		Destroy (m_renderTexture);
 	}
 
 }

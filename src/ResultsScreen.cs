@@ -413,11 +413,11 @@ public class ResultsScreen : UI.Screen
 
     public void WatchVideoForSkipsCallback(AdsManager.VideoResult result)
     {
+        AwardCoins();
+
         if (result == AdsManager.VideoResult.Finished)
         {
             AwardSkips();
-
-            AwardCoins();
 
             int skips = BankManager.Instance.GetCurrencyBalance("skip");
 
@@ -572,7 +572,7 @@ public class ResultsScreen : UI.Screen
         customParams.Add(new Dispatcher.Param("xp_level", XPManager.Instance.GetLevel()));
         customParams.Add(new Dispatcher.Param("position", playerPosition));
 
-        float xp = m_playerPointsToAward * gameSettings.xpSystemSettings.xpModifier;
+        int xp = Mathf.RoundToInt(m_playerPointsToAward * gameSettings.xpSystemSettings.xpModifier * gameSettings.levelCompleteSettings.xpScalar);
         
         customParams.Add(new Dispatcher.Param("xp_awarded", xp));
 

@@ -54,11 +54,11 @@ public class Ribbon : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GrabNextWords();
-
         DrawItGameSettings gameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();
 
         m_singleWord = m_singleWord || gameSettings.gameplay.singleWordOption;
+
+        GrabNextWords();
 
         if (m_singleWord)
         {

@@ -42,12 +42,12 @@ namespace Evrario
 			{
 				if (SaveDataManager.GetBool("COLOR_BLIND_ON", false))
 					return m_colorBlindPalette;
-				while (paletteIndex >= m_palettes.Count)
-					paletteIndex -= m_palettes.Count;
 				GameSettings gameSettings = MonoSingleton<GameSettingsManager>.Instance.GetGameSettings();
 				int subLvl = paletteIndex % gameSettings.paletteGameSettings.changePaletteEveryXLevels;
 				paletteIndex -= subLvl;
 				paletteIndex /= gameSettings.paletteGameSettings.changePaletteEveryXLevels;
+				while (paletteIndex >= m_palettes.Count)
+					paletteIndex -= m_palettes.Count;
 				paletteIndex = Mathf.Clamp(paletteIndex, 0, m_palettes.Count - 1);
 				return m_palettes[paletteIndex];
 			}

@@ -61,6 +61,8 @@ public class CustomiseTests : GameTest
         Category category = Active<Category>();
         Assert.Equal("Backgrounds", ((Text)Field(category, "m_title")).text);
         InventoryItemCellBase[] cells = ((List<InventoryItemCellBase>)Field(category, "m_cells")).ToArray();
+        SetField(cells[0], "m_equipButton", null); // a cell drawn without an equip button
+        cells[0].Refresh();
         Assert.Equal(new[] { "BackgroundPlain", "BackgroundDots", "BackgroundStars" }, cells.Select(c => ((LanneVik.InventoryItem)Field(c, "m_item")).code));
         Assert.Equal(new[] { InventoryItemCellBase.CellState.EQUIPPED, InventoryItemCellBase.CellState.UNLOCKED, InventoryItemCellBase.CellState.LOCKED },
             cells.Select(c => c.GetState()));

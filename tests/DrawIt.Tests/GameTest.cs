@@ -104,6 +104,16 @@ public abstract class GameTest : IDisposable
         return true;
     }
 
+    /// <summary>The ad on screen is skipped: the ad network answers Skipped instead of playing it out.</summary>
+    protected static void SkipAd()
+    {
+        AdNetwork.Advertisement player = (AdNetwork.Advertisement)Static(typeof(AdNetwork.Advertisement), "s_player");
+        Action<AdNetwork.ShowResult> callback = (Action<AdNetwork.ShowResult>)Field(player, "m_callback");
+        player.StopAllCoroutines();
+        SetField(player, "m_callback", null);
+        callback(AdNetwork.ShowResult.Skipped);
+    }
+
     protected static int Coins()
     {
         return Balance("coin");

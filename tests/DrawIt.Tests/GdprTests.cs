@@ -147,5 +147,9 @@ public class GdprTests : GameTest
         Assert.NotNull(Active<GDPRReminderWidget>());
         Run(11.2f);
         Assert.Null(Active<GDPRReminderWidget>());
+        manager.TryShowGDPRReminder(true);
+        Object.Destroy(Active<GDPRReminderWidget>().gameObject); // gone with its parent before its outro ends
+        manager.TryShowGDPRReminder(true);
+        Assert.NotNull(Active<GDPRReminderWidget>());
     }
 }

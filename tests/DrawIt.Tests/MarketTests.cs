@@ -81,9 +81,12 @@ public class MarketTests : GameTest
         MutationHistoryManager.Instance.DoInventoryTransaction("drawit_vip", 1);
         DrawItSubscriptionManager.Instance.TryGiveVIPFreeCoins();
         Assert.Equal(coins + 100, Coins());
+        Active<PrizeBoxCollectPopup>().OnDoublePressed();
+        Run(1.5f);
+        Assert.Equal(coins + 200, Coins());
         Active<PrizeBoxCollectPopup>().OnCollectPressed();
         DrawItSubscriptionManager.Instance.TryGiveVIPFreeCoins();
-        Assert.Equal(coins + 100, Coins());
+        Assert.Equal(coins + 200, Coins());
     }
 
     [Fact]

@@ -43,6 +43,9 @@ public class ResultsTests : GameTest
         Assert.Equal("CatCharacter", MonoSingleton<DrawItThemeUtils>.Instance.GetCurrentlyEquippedCharacter().clientID);
 
         popup.OnDoubleCoinsPressed();
+        SkipAd();
+        Assert.Equal(120, Balance("coin"));
+        popup.OnDoubleCoinsPressed();
         Run(1.5f);
         Assert.Null(Active<PopupLevelUpReward>());
         Assert.Equal(270, Balance("coin"));
@@ -71,6 +74,11 @@ public class ResultsTests : GameTest
         Assert.Equal(new[] { "45", "35", "21", "12", "+30", "+20", "+10", "+5", "45" }, new[] { results.m_firstPlaceCoins, results.m_secondPlaceCoins,
             results.m_thirdPlaceCoins, results.m_forthPlaceCoins, results.m_firstPlaceBonus, results.m_secondPlaceBonus, results.m_thirdPlaceBonus,
             results.m_forthPlaceBonus, results.m_playerEarnings }.Select(t => t.text));
+
+        int coins = Coins();
+        results.OnExtraSkipsPressed();
+        SkipAd(); // no skips, but the match's coins all the same
+        Assert.Equal(coins + 45, Coins());
     }
 
     [Fact]

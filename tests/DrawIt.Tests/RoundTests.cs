@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -39,8 +40,15 @@ public class RoundTests : GameTest
     {
         BootToHome();
         SaveDataManager.SetInt(BucketProgress.FINDING_PLAYERS_TIP_INDEX, 5); // past the four tips: wraps to the second
+        SaveDataManager.SetString(BucketWords.MUST_INCLUDE_WORD_PACK_CODE, "pack_outdoors"); // leaves the 16 everyday words: 8 pairs
+        var loadedAtFinish = new List<int>();
+        Action finished = () => loadedAtFinish.Add(DrawingDataParse.Instance.m_data.Count);
+        GameEvents.LoadFinished += finished;
         Active<HomeScreen>().OnStartPressed();
         Run(0.2f);
+        GameEvents.LoadFinished -= finished;
+        Assert.Equal(new[] { 30 }, loadedAtFinish);
+        Assert.Equal("cloud", DrawingDataParse.Instance.GetWordPair(8).word1);
 
         Assert.Equal(TextManager.Get("FindingPlayers.Tip2"), ((Text)Field(Active<FindingPlayersScreen>(), "m_tipText")).text);
         Assert.Equal(2, SaveDataManager.GetInt(BucketProgress.FINDING_PLAYERS_TIP_INDEX, 0));
@@ -73,6 +81,7 @@ public class RoundTests : GameTest
 
         Run(60f);
         Assert.NotNull(Active<TimeUp>());
+        Assert.False(((Dictionary<int, AudioSource>)Field(Core.Audio.AudioManager.Instance, "m_channels"))[2].isPlaying); // the clock tick
         Assert.Equal(1, GameScores.playerScore);
         int[] ai = { GameScores.ai1Score, GameScores.ai2Score, GameScores.ai3Score };
         OpponentManager opponents = Active<OpponentManager>();
@@ -128,6 +137,8 @@ public class RoundTests : GameTest
         canvas.OnSkipPressed();
         Assert.True(AdNetwork.Advertisement.isShowing);
         Run(1.2f);
+        Assert.Null(Active<PopupClearInterstitial>()); // shown while the video played, closed with it
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal(2, GameScreen.ANALYTICS_SKIPS_USED);
         Assert.False(canvas.IsDrawingEnabled());
         ribbon.AnimEventCanDrawAgain();

@@ -132,7 +132,7 @@ public class ServicesTests : GameTest
         Boot();
         TestPaletteManager palettes = new GameObject("Palettes").AddComponent<TestPaletteManager>();
         Assert.True(RunUntil(() => palettes.GetPalette(0) != null));
-        Assert.Equal(new[] { "Sunny", "Sunny", "Ocean" }, new[] { 0, 2, 3 }.Select(i => palettes.GetPalette(i).clientID));
+        Assert.Equal(new[] { "Sunny", "Sunny", "Ocean", "Forest", "Sunny" }, new[] { 0, 2, 3, 6, 12 }.Select(i => palettes.GetPalette(i).clientID));
         Assert.Equal("#FFD23F", palettes.GetPalette(0).colours[0]);
         SaveDataManager.SetBool("COLOR_BLIND_ON", true);
         Assert.Equal("ColorBlind", palettes.GetPalette(3).clientID);
