@@ -245,8 +245,9 @@ public class DrawingDataParse : MonoBehaviour
         // Only the first 15 pairs are loaded, two words each, so 30 loads are started.
         for (int i = 0, counter = WORD_PAIRS_FOR_GAME; i < counter; i++)
         {
-            filesToLoad.Add(GetWordPair(i).word1);
-            filesToLoad.Add(GetWordPair(i).word2);
+            WordPair wordPair = GetWordPair(i);
+            filesToLoad.Add(wordPair.word1);
+            filesToLoad.Add(wordPair.word2);
         }
 
         Load(filesToLoad);
