@@ -45,11 +45,11 @@ public class CurrencyButtons : BaseBehaviour
         var gameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();
         if (gameSettings.gameplay.highClearSkipButtons && m_skipButtonObjectHigh != null)
         {
-            m_skipButtonAnim = m_skipButtonObjectHigh.GetComponent<UIAnimator>() as UIAnimator;
+            m_skipButtonAnim = m_skipButtonObjectHigh.GetComponent<UIAnimator>();
         }
         else if (m_skipButtonObject != null)
         {
-            m_skipButtonAnim = m_skipButtonObject.GetComponent<UIAnimator>() as UIAnimator;
+            m_skipButtonAnim = m_skipButtonObject.GetComponent<UIAnimator>();
         }
 	}
     protected override void OnDestroy ()

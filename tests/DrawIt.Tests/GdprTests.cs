@@ -19,7 +19,7 @@ public class GdprTests : GameTest
     private static bool? Agreed()
     {
         string version = Core.Bootstrap.Instance.GetGDPRData().version;
-        return SaveDataManager.HasKey("agreed_", version) ? SaveDataManager.GetBool("agreed_", version) : (bool?)null;
+        return SaveDataManager.HasKey("agreed_", version) ? SaveDataManager.GetBool("agreed_", version) : null;
     }
 
     private static void Toggle(Component popup, string name)

@@ -33,7 +33,7 @@ namespace Core.Analytics
 
         public static void SendEvent(string eventName, Param[] parameters)
         {
-            Debug.Log("[Analytics] " + eventName + " " + string.Join(", ", (object[])parameters));
+            Debug.Log("[Analytics] " + eventName + " " + string.Join(", ", parameters));
         }
     }
 }
