@@ -191,7 +191,7 @@ public class DrawItCustomiseCell : BaseBehaviour
 			} 
 			else if (m_unlockType == UnlockType.VIP) 
 			{
-				PopUpSubscription popUp = PopupBase.ShowPopup<PopUpSubscription> ("Prefabs/PopUps/PopUpSubscription", null);
+				PopupBase.ShowPopup<PopUpSubscription> ("Prefabs/PopUps/PopUpSubscription", null);
 			}
 		}
 

@@ -22,7 +22,6 @@ public class DrawItServer : FenvaDex.FenvaDex
     public override void RegisterServerObjects()
     {
         base.RegisterServerObjects();
-        ServerObjectDocument document = new ServerObjectDocument();
         ServerObjectFactory.RegisterType<DrawItGameSettings>("game");
         ServerObjectFactory.RegisterType<WordPacks>("drawit_pack_template");
     }

@@ -223,7 +223,6 @@ public class DrawingDataParse : MonoBehaviour
     /// </summary>
     public void LoadInterativeTutorialData(string word1, string word2)
     {
-        List<WordSort> lowestIndexList = new List<WordSort>();
         if (m_wordPairsThisLevel == null)
         {
             m_wordPairsThisLevel = new List<WordPair>();

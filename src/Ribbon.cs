@@ -144,8 +144,6 @@ public class Ribbon : MonoBehaviour
         int timesUsed = SaveDataManager.GetInt("TIMES_WORD_USED_", wordAccessor1.m_wordID, 0);
         SaveDataManager.SetInt("TIMES_WORD_USED_", wordAccessor1.m_wordID, timesUsed + 1);
 
-        DrawItGameSettings gameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();
-        
         if(!m_singleWord)
         {
             timesUsed = SaveDataManager.GetInt("TIMES_WORD_USED_", wordAccessor2.m_wordID, 0);
@@ -204,8 +202,6 @@ public class Ribbon : MonoBehaviour
 
     public bool IsCorrectGuess(string guess)
     {
-        DrawItGameSettings gameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();
-        
         if(m_singleWord)
         {
             if(guess.ToLower() == m_currentWordPair.word1.ToLower())

@@ -373,7 +373,7 @@ namespace UnityEngine
             if (original is Component c)
             {
                 Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-                GameObject clone = CloneTree(c.gameObject, parent, c.gameObject.name + "(Clone)", map);
+                CloneTree(c.gameObject, parent, c.gameObject.name + "(Clone)", map);
                 return map[c];
             }
             Object copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
@@ -755,7 +755,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            if (wait is WaitForSeconds ws)
+            if (wait is WaitForSeconds)
             {
                 return Time.time >= c.m_resumeAt - 0.0001f;
             }

@@ -1,7 +1,6 @@
 using System.Linq;
 using Core.Utils;
 using Evrario;
-using Evrario.Market;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

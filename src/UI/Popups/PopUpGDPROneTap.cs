@@ -118,8 +118,6 @@ namespace UI.Popups
         {
             m_title.text = String.Format(TextManager.Get(m_dataLearnMore.titleKey), TextManager.Get("Generic.GameName"));
 
-            var gs = MonoSingleton<Evrario.GameSettingsManager>.Instance.GetGameSettings();
-
             UIEvents.SendGDPRPopupDisplayed();
         }
 
@@ -167,8 +165,6 @@ namespace UI.Popups
                     revokeConsentKey = m_dataLearnMore.revokeConsentAndroidKey;
                 }
                 m_letsGoButton.gameObject.SetActive(false);
-
-                var gs = MonoSingleton<Evrario.GameSettingsManager>.Instance.GetGameSettings();
             }
             ClosePopup();
 
