@@ -189,9 +189,9 @@ namespace UnityEngine
             return null;
         }
 
-        internal void CollectInTree<T>(List<T> list, bool includeInactive, bool isStart)
+        internal void CollectInTree<T>(List<T> list, bool includeInactive, bool includeSelfWhenInactive)
         {
-            if (!includeInactive && !m_activeSelf && !isStart)
+            if (!includeInactive && !m_activeSelf && !includeSelfWhenInactive)
             {
                 return;
             }
